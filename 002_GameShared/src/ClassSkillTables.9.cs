@@ -1,0 +1,374 @@
+/*
+ * Builds the skill lists for each race's third advanced discipline and passes each finished array
+ * to ClassSkills.RegisterThird. Each Register method follows the same pattern. It fills a shared
+ * base list, copies that list once per race or discipline with the List constructor, and then
+ * appends the skills that only that list gets. The rows pair a skill id with a level and a rank,
+ * and some rows also carry two cost values. Helpers at the end expand level arrays or (level,
+ * rank) tuples into rows, and look up the level-keyed costs of magic_swing ranks.
+ */
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Game.Shared;
+
+public static partial class ClassSkillTables
+{
+    /// <summary>
+    /// HealerFourthRows walks this level list in order, so its length decides how many rows that
+    /// method returns and which rank the last one gets.
+    /// </summary>
+    internal static readonly int[] HealerFourthBands;
+
+    private static void RegisterLightbringer()
+    {
+        // band is only a shorter handle for the SkillCatalog.HealerBands method group. Every call
+        // passes a skill id and two integers, and the rows it returns are appended as they come.
+        var band = SkillCatalog.HealerBands;
+        var shared = new List<ClassSkill>();
+        shared.AddRange(band("holy_ray", 0, 1));
+        shared.AddRange(band("great_heal", 0, 1));
+        shared.AddRange(band("party_great_heal", 0, 1));
+        shared.AddRange(band("resurrection", 0, 3));
+        shared.AddRange(band("restore_mana", 0, 3));
+        // Take(4) keeps only the first four urgent_heal rows that band returns. For example, if it
+        // yields six rows, the last two never reach any Lightbringer list.
+        shared.AddRange(band("urgent_heal", 1, 1).Take(4).ToArray());
+        shared.AddRange(band("ultimate_heal", 5, 1));
+        shared.AddRange(band("ultimate_party_heal", 5, 1));
+        shared.AddRange(ays("resurrection_field", (44, 1), (58, 2), (66, 3), (74, 4)));
+        shared.AddRange(ays("antidote", (44, 3), (52, 4), (58, 5), (62, 6), (66, 7), (70, 8), (74, 9)));
+        shared.AddRange(band("mana_ray", 4, 1));
+        shared.AddRange(band("mana_strain", 3, 1));
+        shared.AddRange(ays("meditation", (56, 1), (60, 2), (64, 3), (68, 4)));
+        shared.AddRange(ays("weapon_break", (62, 1), (66, 2), (70, 3), (74, 4)));
+        shared.Add(new ClassSkill("conceal", 40, 1));
+        // These ids come from SkillCatalog.CastId with a stat key instead of a literal id, so the
+        // stored skill name is whatever CastId returns for that key.
+        shared.AddRange(ays(SkillCatalog.CastId("atk_phys"), (40, 3)));
+        shared.AddRange(ays(SkillCatalog.CastId("def_phys"), (44, 3)));
+        shared.AddRange(ays(SkillCatalog.CastId("atk_mag"), (44, 3), (52, 4)));
+        shared.AddRange(ays(SkillCatalog.CastId("def_mag"), (44, 3), (52, 4)));
+        shared.AddRange(ays(SkillCatalog.CastId("accuracy"), (40, 2), (48, 3), (56, 4)));
+        shared.AddRange(ays(SkillCatalog.CastId("spd_eva"), (44, 3), (52, 4)));
+        shared.AddRange(ays(SkillCatalog.CastId("spd_as"), (44, 1), (52, 3)));
+        shared.AddRange(ays(SkillCatalog.CastId("spd_cast"), (48, 3)));
+        shared.AddRange(ays(SkillCatalog.CastId("vamp"), (44, 3), (58, 4), (72, 5)));
+        shared.AddRange(ays(SkillCatalog.CastId("interrupt"), (44, 3), (52, 5), (60, 6), (68, 7)));
+        shared.AddRange(ays(SkillCatalog.CastId("crit_rate"), (44, 5), (52, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("crit_dmg"), (40, 4), (48, 5), (56, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("mcrit_rate"), (62, 3), (70, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("hp_max"), (44, 1), (48, 2), (52, 3), (56, 4), (64, 5), (70, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("mp_max"), (44, 1), (48, 2), (52, 3), (56, 4), (62, 5), (70, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("hp_regen"), (48, 4), (56, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("mp_regen"), (40, 2), (48, 4), (56, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("cc_res_mag"), (40, 2), (48, 3), (56, 4)));
+        shared.AddRange(ays(SkillCatalog.CastId("cc_res_phys"), (40, 1), (52, 2), (64, 3), (72, 4)));
+        shared.AddRange(ays(SkillCatalog.CastId("shield_block"), (40, 1), (48, 2), (56, 3), (62, 4), (66, 5), (70, 6)));
+        shared.AddRange(ays(SkillCatalog.CastId("shield_def"), (58, 1), (66, 2), (72, 3)));
+        shared.Add(new ClassSkill("holy_frenzy", 52, 2));
+        shared.AddRange(ays("mana_blessing", (58, 1), (66, 2), (72, 3)));
+        shared.AddRange(ays("great_might", (58, 1), (66, 2), (72, 3)));
+        shared.AddRange(ays("great_bulwark", (58, 1), (66, 2), (72, 3)));
+
+        // shared itself is never changed here. Each Concat chain builds a fresh sequence and
+        // ToArray snapshots it, so every race gets all the shared rows plus only its own extras.
+        // Demon gets three extra bands where Human and Elf get two.
+        ClassSkills.RegisterThird(Race.Human, Discipline.Lightbringer, shared.Concat(band("quick_great_heal", 0, 1)).Concat(band("gravity", 0, 1)).Concat(SkillCatalog.LightbringerTwinsFor(Race.Human)).ToArray());
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Lightbringer, shared.Concat(band("healer_blessing", 0, 1)).Concat(band("bind", 0, 1)).Concat(SkillCatalog.LightbringerTwinsFor(Race.Elf)).ToArray());
+        ClassSkills.RegisterThird(Race.Demon, Discipline.Lightbringer, shared.Concat(band("healing_totem", 0, 1)).Concat(band("armor_break", 0, 1)).Concat(band("mana_totem", 3, 1)).Concat(SkillCatalog.LightbringerTwinsFor(Race.Demon)).ToArray());
+    }
+
+    /// <summary>
+    /// The Warchanter lists have no shared base: each race gets four rank-1 skills, one each at
+    /// levels 40, 44, 48 and 52.
+    /// </summary>
+    private static void RegisterWarchanter()
+    {
+        ClassSkills.RegisterThird(Race.Human,
+            Discipline.Warchanter,
+            new ClassSkill[] {
+            new ClassSkill("arcane_lance", 40, 1),
+            new ClassSkill("grand_anthem", 44, 1),
+            new ClassSkill("renewing_verse", 48, 1),
+            new ClassSkill("resonance", 52, 1) });
+        ClassSkills.RegisterThird(Race.Elf,
+            Discipline.Warchanter,
+            new ClassSkill[] {
+            new ClassSkill("starlight_lance", 40, 1),
+            new ClassSkill("sylvan_anthem", 44, 1),
+            new ClassSkill("dawn_verse", 48, 1),
+            new ClassSkill("harmony", 52, 1) });
+        ClassSkills.RegisterThird(Race.Demon,
+            Discipline.Warchanter,
+            new ClassSkill[] {
+            new ClassSkill("spirit_lance", 40, 1),
+            new ClassSkill("war_anthem", 44, 1),
+            new ClassSkill("spirit_verse", 48, 1),
+            new ClassSkill("totemic_bond", 52, 1) });
+    }
+
+    /// <summary>
+    /// Each tuple becomes one row in the order given: Item1 is the level and Item2 the rank. For
+    /// example, ("x", (40, 1), (48, 2)) yields two rows, and no tuples yields an empty array.
+    /// </summary>
+    internal static ClassSkill[] SkillRowsA(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+
+    /// <summary>
+    /// Builds rows exactly as SkillRowsA does, tuple by tuple, with level first and rank second.
+    /// </summary>
+    internal static ClassSkill[] SkillRowsB(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+
+    private static void RegisterWarriorAndArcherKits()
+    {
+        var specialRungs = new[] { 40, 48, 52, 56, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
+        var combatShared = new System.Collections.Generic.List<ClassSkill>();
+        if (combatShared.Count > 0)
+            foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
+                ClassSkills.RegisterThird(race, Discipline.Warlord, combatShared.ToArray());
+    }
+
+    /// <summary>
+    /// The same race and discipline pair reaches RegisterThird several times in this method, once
+    /// per batch. Warlord gets the base batch, warrior_charge, the shout batch and a race-specific
+    /// batch.
+    /// </summary>
+    private static void RegisterWarrior3rd()
+    {
+        // waraoeRungs is one level array reused by many Warlord and Ravager skills, so every one
+        // of those skills shares the same level steps.
+        var waraoeRungs = SkillCatalog.Warrior3rdLevels;
+        var commSp      = SkillCatalog.Warrior3rdSp;
+        var bpRungs     = new[] { 43, 49, 55, 62, 66, 70, 74 };
+        var bpMana      = new[] { 28000, 50000, 80000, 170000, 280000, 390000, 880000 };
+        var bpCash      = new[] { 42000, 65000, 80000, 170000, 280000, 390000, 880000 };
+
+        // r2 holds the rows that both warrior disciplines start from. It is copied rather than
+        // shared, so the additions made for one discipline never show up in the other.
+        var r2 = new System.Collections.Generic.List<ClassSkill>();
+        r2.AddRange(ayu("final_stand", new[] { 40, 52, 60 }, 1));
+        r2.AddRange(ayu("battle_regeneration", new[] { 40, 49, 58 }, 2));
+        r2.AddRange(ayu("battle_resilience", new[] { 49, 62 }, 2));
+        r2.AddRange(ayu("monster_knowledge_active", new[] { 40, 46, 52, 58, 64 }, 2));
+        r2.Add(new ClassSkill("overpower", 40, 2));
+
+        // new List(r2) copies the elements, so adding battle_presence ranks 2 and 3 and
+        // battle_defence ranks 2 and 3 here leaves r2 and warlordShared unchanged.
+        var ravShared = new System.Collections.Generic.List<ClassSkill>(r2);
+        ravShared.Add(new ClassSkill("battle_presence", 46, 2));
+        ravShared.Add(new ClassSkill("battle_presence", 55, 3));
+        ravShared.Add(new ClassSkill("battle_defence", 43, 2));
+        ravShared.Add(new ClassSkill("battle_defence", 52, 3));
+
+        var warlordShared = new System.Collections.Generic.List<ClassSkill>(r2);
+        // Warlord alone gets battle_regeneration ranks 5 and 6, at levels 64 and 70, on top of the
+        // base rows.
+        warlordShared.Add(new ClassSkill("battle_regeneration", 64, 5));
+        warlordShared.Add(new ClassSkill("battle_regeneration", 70, 6));
+
+        // Every race gets the same Ravager and Warlord base rows. ToArray runs per call, so each
+        // registration receives its own array.
+        foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
+        {
+            ClassSkills.RegisterThird(race, Discipline.Ravager, ravShared.ToArray());
+            ClassSkills.RegisterThird(race, Discipline.Warlord, warlordShared.ToArray());
+        }
+
+        // warrior_charge at level 40, rank 1 is registered in six separate calls: three races
+        // times two disciplines.
+        foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
+            foreach (var disc in new[] { Discipline.Ravager, Discipline.Warlord })
+            {
+                var singles = new System.Collections.Generic.List<ClassSkill>()
+                {
+                    new("warrior_charge", 40, 1),
+                };
+                ClassSkills.RegisterThird(race, disc, singles.ToArray());
+            }
+
+        // py goes to Warlord for all three races. taunting_shout appears twice, as rank 1 at level
+        // 52 and rank 2 at level 74.
+        var py = new System.Collections.Generic.List<ClassSkill>() { new("battle_revival", 70, 1), new("taunting_shout", 52, 1), new("taunting_shout", 74, 2) };
+        py.AddRange(ayu("shocking_shout", waraoeRungs, 1));
+        py.AddRange(ayu("waraoe_wirlwind", waraoeRungs, 1));
+        foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
+            ClassSkills.RegisterThird(race, Discipline.Warlord, py.ToArray());
+
+        // Each race's Warlord also gets its own support skill on SkillCatalog.WaraoeSupportLevels
+        // and its own shout on waraoeRungs. Concat keeps the support rows ahead of the shout rows.
+        ClassSkills.RegisterThird(Race.Human, Discipline.Warlord, ayu("waraoe_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(ayu("shattering_shout", waraoeRungs, 1)).ToArray());
+        ClassSkills.RegisterThird(Race.Demon, Discipline.Warlord, ayu("waraoe_blood_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(ayu("breaking_shout", waraoeRungs, 1)).ToArray());
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Warlord, ayu("waraoe_life_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(ayu("crippling_shout", waraoeRungs, 1)).ToArray());
+
+        // rav is used only for Human Ravager. The two focus skills share the WarriorFocusLevels
+        // array.
+        var rav = new System.Collections.Generic.List<ClassSkill>();
+        rav.AddRange(ayu("warrior_focus", SkillCatalog.WarriorFocusLevels, 1));
+        rav.AddRange(ayu("focus_mastery", SkillCatalog.WarriorFocusLevels, 1));
+        rav.AddRange(ayu("focused_blast", SkillCatalog.FocusedBlastLevels, 1));
+        rav.AddRange(ayu("focused_double_slash", SkillCatalog.FocusedDoubleLevels, 1));
+        rav.AddRange(ayu("focused_tripple_slash", SkillCatalog.FocusedTripleLevels, 1));
+        rav.AddRange(ayu("champion_presence", SkillCatalog.W3PresenceLevels, 1));
+        rav.AddRange(ayu("warrior_human_slash", waraoeRungs, 1));
+        ClassSkills.RegisterThird(Race.Human, Discipline.Ravager, rav.ToArray());
+
+        // bek is used only for Demon Ravager.
+        var bek = new System.Collections.Generic.List<ClassSkill>();
+        bek.AddRange(ayu("berserker_presence", SkillCatalog.W3PresenceLevels, 1));
+        bek.AddRange(ayu("warrior_demon_slash", waraoeRungs, 1));
+        bek.AddRange(ayu("battle_frenzy", SkillCatalog.W3FrenzyLevels, 1));
+        bek.AddRange(ayu("sword_shock", waraoeRungs, 1));
+        bek.AddRange(ayu("demonic_smash", waraoeRungs, 1));
+        ClassSkills.RegisterThird(Race.Demon, Discipline.Ravager, bek.ToArray());
+
+        // dan is used only for Elf Ravager, and its sword_blast reuses the FocusedBlastLevels
+        // steps.
+        var dan = new System.Collections.Generic.List<ClassSkill>();
+        dan.AddRange(ayu("saints_presence", SkillCatalog.W3PresenceLevels, 1));
+        dan.AddRange(ayu("warrior_elf_slash", waraoeRungs, 1));
+        dan.AddRange(ayu("warrior_sword_dance", waraoeRungs, 1));
+        dan.AddRange(ayu("sword_blast", SkillCatalog.FocusedBlastLevels, 1));
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Ravager, dan.ToArray());
+    }
+
+    /// <summary>
+    /// Each race receives a different rogue discipline. All three lists start as copies of dsShared
+    /// and then take a race's stab, jump and lethal skills.
+    /// </summary>
+    private static void RegisterDual3rd()
+    {
+        // Skills on combatRungs get one row for each of the 15 levels from 40 to 74, while
+        // lastRungs and whirlLetPotionRungs give three rows each.
+        var combatRungs = new[] { 40, 43, 46, 49, 52, 55, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
+        var lastRungs = new[] { 52, 60, 74 };
+        var whirlLetPotionRungs = new[] { 40, 60, 70 };
+
+        var dsShared = new System.Collections.Generic.List<ClassSkill>();
+        dsShared.Add(new ClassSkill("sprint", 46, 2));
+        dsShared.Add(new ClassSkill("evasion_boost", 60, 2));
+        dsShared.AddRange(ayw("vital_points", new[] { 52, 64, 74 }, 1));
+        // This overpower row uses the five-value form, with SkillCatalog.RogueSp[0] as the fourth
+        // value and null as the fifth. Reading index 0 throws if RogueSp is empty.
+        dsShared.Add(new ClassSkill("overpower", 40, 1, SkillCatalog.RogueSp[0], null));
+
+        // Each discipline list copies dsShared first, so the shared rows always come before the
+        // race's own skills.
+        var nullboldSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
+        nullboldSkills.AddRange(ayw("killing_stab", combatRungs, 1));
+        nullboldSkills.AddRange(ayw("heavy_stab", combatRungs, 1));
+        nullboldSkills.AddRange(ayw("rouge_huamn_pahantom_jump", lastRungs, 1));
+        nullboldSkills.AddRange(ayw("lethal_focus", whirlLetPotionRungs, 1));
+
+        var phantomSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
+        phantomSkills.AddRange(ayw("killing_stab", combatRungs, 1));
+        phantomSkills.AddRange(ayw("swift_stab", combatRungs, 1));
+        phantomSkills.AddRange(ayw("rouge_elf_pahantom_jump", lastRungs, 1));
+        phantomSkills.AddRange(ayw("lethal_precision", whirlLetPotionRungs, 1));
+
+        var venomweaverSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
+        venomweaverSkills.AddRange(ayw("venom_stab", combatRungs, 1));
+        venomweaverSkills.AddRange(ayw("venom_burst", combatRungs, 1));
+        venomweaverSkills.AddRange(ayw("rouge_demon_pahantom_jump", lastRungs, 1));
+        venomweaverSkills.AddRange(ayw("lethal_frenzy", whirlLetPotionRungs, 1));
+
+        // Only one discipline per race is registered here: Nullblade for Human, Phantom for Elf
+        // and Venomweaver for Demon.
+        ClassSkills.RegisterThird(Race.Human, Discipline.Nullblade, nullboldSkills.ToArray());
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Phantom, phantomSkills.ToArray());
+        ClassSkills.RegisterThird(Race.Demon, Discipline.Venomweaver, venomweaverSkills.ToArray());
+    }
+
+    /// <summary>
+    /// The archer lists follow the rogue pattern: cmn is copied three times, and each copy takes a
+    /// race-specific focus skill, trap and magic arrow.
+    /// </summary>
+    private static void RegisterArcher3rd()
+    {
+        var combatRungs = new[] { 40, 43, 46, 49, 52, 55, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
+        var bhfLast = new[] { 58, 66, 74 };
+
+        var cmn = new System.Collections.Generic.List<ClassSkill>();
+        cmn.AddRange(ayx("archer_twin_arrows", combatRungs, 1));
+        cmn.AddRange(ayx("explosive_arrow", combatRungs, 1));
+        cmn.AddRange(ayx("bow_blessing", bhfLast, 1));
+        cmn.AddRange(ayx("bow_spirit", bhfLast, 1));
+        // bow_expertise carries an inline fourth value of 37000 rather than one read from
+        // SkillCatalog.
+        cmn.Add(new("bow_expertise", 52, 2, 37000, null));
+        cmn.Add(new("bow_stance", 60, 1));
+        // This overpower row matches the rogue one, including the RogueSp[0] value and null.
+        cmn.Add(new("overpower", 40, 1, SkillCatalog.RogueSp[0], null));
+
+        var sniperSkills = new System.Collections.Generic.List<ClassSkill>(cmn);
+        sniperSkills.AddRange(ayx("bow_focus", bhfLast, 1));
+        sniperSkills.AddRange(ayx("poison_trap", combatRungs, 1));
+        sniperSkills.AddRange(ayx("archer_human_magic_arrow", combatRungs, 1));
+
+        var ranSkills = new System.Collections.Generic.List<ClassSkill>(cmn);
+        ranSkills.AddRange(ayx("archer_bow_swiftness", bhfLast, 1));
+        ranSkills.AddRange(ayx("binding_trap", combatRungs, 1));
+        ranSkills.AddRange(ayx("archer_elf_magic_arrow", combatRungs, 1));
+
+        var hunterSkills = new System.Collections.Generic.List<ClassSkill>(cmn);
+        hunterSkills.AddRange(ayx("bow_ferocity", bhfLast, 1));
+        hunterSkills.AddRange(ayx("bleeding_trap", combatRungs, 1));
+        hunterSkills.AddRange(ayx("archer_demon_magic_arrow", combatRungs, 1));
+
+        // Each archer list is registered for exactly one race and discipline pair.
+        ClassSkills.RegisterThird(Race.Human, Discipline.Sharpshooter, sniperSkills.ToArray());
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Trapper, ranSkills.ToArray());
+        ClassSkills.RegisterThird(Race.Demon, Discipline.Hunter, hunterSkills.ToArray());
+    }
+
+    /// <summary>
+    /// Select runs lazily because no ToArray follows it, so MagicSwingCost and IndexOf run again
+    /// each time the result is enumerated.
+    /// </summary>
+    internal static System.Collections.Generic.IEnumerable<ClassSkill> MagicSwingRows(params (int lvl, int power)[] rows) => rows.Select(r =>
+    {
+        var c = MagicSwingCost(r.lvl);
+        var mp = c.mp;
+        var cash = c.cash;
+        // The rank is the power's position in SkillCatalog.MagicSwingPower plus one. A power at
+        // index 2 becomes rank 3, and a power not in the array makes IndexOf return -1, which
+        // gives rank 0.
+        return new ClassSkill("magic_swing", r.lvl, System.Array.IndexOf(SkillCatalog.MagicSwingPower, r.power) + 1, mp, cash);
+    });
+
+    /// <summary>
+    /// Each level at index i gets rank startRung + i. With the default of 16, the first level is
+    /// rank 16, the second rank 17, and so on.
+    /// </summary>
+    internal static ClassSkill[] HealerFourthRows(string skill, int startRung = 16) => HealerFourthBands
+        .Select((lvl, i) => new ClassSkill(skill, lvl, startRung + i))
+        .ToArray();
+
+    /// <summary>
+    /// Levels 76 to 79 cost mana plus 500,000 cash. Levels 80 to 86 cost cash only, rising step by
+    /// step. Every other level, including those below 76, such as 75, falls to the default of (0,
+    /// 50,000,000).
+    /// </summary>
+    internal static (int mp, int cash) MagicSwingCost(int lvl) => lvl switch
+    {
+        76 => (2_310_000, 500_000),
+        77 => (3_560_000, 500_000),
+        78 => (5_320_000, 500_000),
+        79 => (25_900_000, 500_000),
+        80 => (0, 2_500_000),
+        81 => (0, 3_800_000),
+        82 => (0, 5_000_000),
+        83 => (0, 7_500_000),
+        84 => (0, 15_000_000),
+        85 => (0, 25_000_000),
+        86 => (0, 37_500_000),
+        _ => (0, 50_000_000),
+    };
+    /// <summary>
+    /// Builds rows the same way as SkillRowsA: Item1 becomes the level and Item2 the rank.
+    /// </summary>
+    internal static ClassSkill[] SkillRowsC(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+
+    /// <summary>
+    /// Builds rows the same way as SkillRowsA, one row per tuple in order.
+    /// </summary>
+    internal static ClassSkill[] SkillRowsD(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+}

@@ -1,0 +1,1 @@
+namespace Game.Shared { public record DropLookupItem(string ItemId, string Name, DropLookupRow[] Sources); }

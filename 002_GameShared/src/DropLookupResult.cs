@@ -1,0 +1,1 @@
+namespace Game.Shared { public record DropLookupResult(string Query, DropLookupItem[] Items, string Note = ""); }

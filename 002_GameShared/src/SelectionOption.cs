@@ -1,0 +1,1 @@
+namespace Game.Shared { public record SelectionOption(string ItemId, string Name); }

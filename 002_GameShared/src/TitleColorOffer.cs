@@ -1,0 +1,1 @@
+namespace Game.Shared { public record TitleColorOffer(string[] Colors); }
