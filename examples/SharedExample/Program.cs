@@ -1,0 +1,57 @@
+/*
+ * A console program over the shared library: given a job name and its input on the command line, it
+ * prints what the library computes. Run with no arguments for the list of jobs.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Game.Shared;
+
+var jobs = new Dictionary<string, (string Usage, Func<string[], object> Run)>
+{
+    ["look"] = ("<name>  NPC gender and look from a roster name",
+        a => $"{Appearance.NpcGender(a[0])} {Appearance.NpcLook(a[0])}"),
+    ["clamp"] = ("<Male|Female> <hair> <hairColor> <skin>  a chosen look pinned into range",
+        a => Appearance.Clamp(Enum.Parse<Gender>(a[0]), int.Parse(a[1]), int.Parse(a[2]), int.Parse(a[3]))),
+    ["npc"] = ("<id> <role> [level]  rank, band, combat archetype and level of an NPC",
+        a =>
+        {
+            var npc = new NpcDef(a[0], a[0], 0, 0, Enum.Parse<NpcRole>(a[1]), Level: a.Length > 2 ? int.Parse(a[2]) : 0);
+            return $"{NpcRanks.RankOf(npc)} {NpcRanks.Band(NpcRanks.RankOf(npc))} {NpcRanks.ArchetypeOf(npc)} level {NpcRanks.LevelOf(npc)}";
+        }),
+    ["range"] = ("<authored range> <archetype|-> <level>  a physical skill's effective range",
+        a => SkillMath.EffectiveRange(
+            new SkillDef("s", "s", BaseClass.Fighter, SkillEffect.PhysicalDamage, 0, 0, 0, float.Parse(a[0]), 0),
+            a[1] == "-" ? null : Enum.Parse<Archetype>(a[1]), 150f, int.Parse(a[2]))),
+    ["cast"] = ("<base ticks> <wit>  cast ticks adjusted by Wit",
+        a => SkillMath.AdjustedCastTicks(int.Parse(a[0]), int.Parse(a[1]))),
+    ["charge"] = ("<level> <cap,cap,...>  a charge pool's cap at a level",
+        a => new ChargeRule("pool", a[1].Split(',').Select(int.Parse).ToArray()).CapAt(int.Parse(a[0]))),
+    ["drop"] = ("<level> <min> <max>  whether a drop entry applies at a level",
+        a => new DropEntry("item", 1f, MinLevel: int.Parse(a[1]), MaxLevel: int.Parse(a[2])).AppliesAtLevel(int.Parse(a[0]))),
+    ["seat"] = ("<slot>  the price of a subclass seat",
+        a => SubclassSlots.PriceOf(int.Parse(a[0]))?.ToString() ?? "free or not sold"),
+    ["enrage"] = ("<world:true|false> <seconds> <seconds2>  a boss's effective enrage clocks",
+        a =>
+        {
+            var boss = new BossProfile([], [], World: bool.Parse(a[0]), EnrageSeconds: int.Parse(a[1]), EnrageSeconds2: int.Parse(a[2]));
+            return $"stage 1 {boss.Enrage1}s, stage 2 {boss.Enrage2}s";
+        }),
+};
+
+if (args.Length == 0 || !jobs.TryGetValue(args[0], out var job))
+{
+    Console.WriteLine("usage: SharedExample <job> <input...>");
+    foreach (var (name, (usage, _)) in jobs) Console.WriteLine($"  {name} {usage}");
+    return args.Length == 0 ? 0 : 1;
+}
+try
+{
+    Console.WriteLine(job.Run(args[1..]));
+    return 0;
+}
+catch (Exception e) when (e is FormatException or IndexOutOfRangeException or ArgumentException)
+{
+    Console.Error.WriteLine($"{args[0]}: {job.Usage} ({e.Message})");
+    return 1;
+}
