@@ -18,9 +18,9 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesTank4th()
     {
-        // Races is the array declared in the archer part of this partial class, so the loop count
-        // and order follow it.
-        foreach (var r in Races)
+        // FourthRaces is the array declared in the archer part of this partial class, so the loop
+        // count and order follow it.
+        foreach (var r in FourthRaces)
         {
             // A fresh array is built for each race. weapon_mastery climbs from 51 at level 76 to
             // 99 at level 90, heavy_armor_mastery reaches 66 and anti_magic reaches 64.

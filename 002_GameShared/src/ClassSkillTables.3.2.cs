@@ -19,9 +19,9 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesWarrior4th()
     {
-        // Each race in Races gets the same rows. No per-race lookup is done here, so this loop
+        // Each race in FourthRaces, the archer part's array, gets the same rows. No per-race lookup is done here, so this loop
         // cannot skip a race or file one under another discipline.
-        foreach (var r in Races)
+        foreach (var r in FourthRaces)
         {
             // Four skills appear at every level from 76 to 90: fighter_critical_dmg_mastery (44 to
             // 73), heavy_armor_mastery (43 to 64), light_armor_mastery (52 to 66) and

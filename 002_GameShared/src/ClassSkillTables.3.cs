@@ -20,7 +20,7 @@ public static partial class ClassSkillTables
     /// added here gets every class ladder below, and a race left out gets none. With the five
     /// entries listed, each builder makes five Register or RegisterThird calls.
     /// </summary>
-    private static readonly Race[] Races =
+    private static readonly Race[] LadderRaces =
     {
         Race.Human, Race.Elf, Race.DarkElf, Race.Dwarf, Race.Orc,
     };
@@ -74,7 +74,7 @@ public static partial class ClassSkillTables
     {
         // The array literal sits inside the loop, so each race receives its own new array and
         // ClassSkill objects rather than one shared instance.
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             // Passing null as the archetype keys this ladder to the base class alone, which is how
             // the first tier is told apart from the archetype ladders registered below.
@@ -103,7 +103,7 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesMage1st()
     {
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             ClassSkills.Register(race, BaseClass.Mage, null, new[]
             {
@@ -125,7 +125,7 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesTank2nd()
     {
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             // The rank numbers here carry on from the first-tier Fighter ladder:
             // heavy_armor_mastery was level 3 at character level 15 there and is level 5 at 20
@@ -162,7 +162,7 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesWarrior2nd()
     {
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             ClassSkills.Register(race, BaseClass.Fighter, Archetype.Warrior, new[]
             {
@@ -207,7 +207,7 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesRogue2nd()
     {
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             // Some skills enter this ladder at a level above 1, such as fury_mastery at level 3
             // and mp_regeneration at level 3, both at character level 36. A ladder can therefore
@@ -256,7 +256,7 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesNuker2nd()
     {
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             ClassSkills.Register(race, BaseClass.Mage, Archetype.Nuker, new[]
             {
@@ -300,7 +300,7 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesCleric2nd()
     {
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             // At character level 20 the costs are mixed: cooldown_mastery, magic_resistance and
             // mp_capacity carry 1100 while the other entries carry 1890. Code reading a cost must
@@ -345,7 +345,7 @@ public static partial class ClassSkillTables
     /// </summary>
     private static void PassivesTank3rd()
     {
-        foreach (var race in Races)
+        foreach (var race in LadderRaces)
         {
             // RegisterThird takes a race and a Discipline with no base class or archetype
             // argument, so this ladder is looked up by discipline alone.

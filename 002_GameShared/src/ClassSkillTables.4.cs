@@ -23,7 +23,7 @@ public static partial class ClassSkillTables
     /// register nothing. Because the field is readonly, the array reference cannot be reassigned,
     /// but its elements could still be overwritten.
     /// </summary>
-    private static readonly Race[] Races =
+    private static readonly Race[] EveryRace =
     (Race[])Enum.GetValues(typeof(Race));
 
     // ---------------------------------------------------------
@@ -35,7 +35,7 @@ public static partial class ClassSkillTables
         // two races share an instance, and changing one race's entries cannot reach another
         // race's. Loop order follows the Races array, which is sorted by the enum's underlying
         // values.
-        foreach (Race r in Races) {
+        foreach (Race r in EveryRace) {
             // The Ravager table has 15 unlock groups: levels 40 to 58 in steps of 3, then 60 to 74
             // in steps of 2. Every entry in a group costs the same, with one exception at level
             // 40, where heavy_vitality, hp_regeneration and strength_mastery cost 13900 against
@@ -139,7 +139,7 @@ public static partial class ClassSkillTables
     private static void PassivesWarAoe3rd() {
         // This loop has the same per-race pattern as the Ravager method, with a fresh entry set
         // built for each race. It registers under Discipline.Warlord.
-        foreach (Race r in Races) {
+        foreach (Race r in EveryRace) {
             // The Warlord table uses the same 15 unlock levels as the Ravager table. For most
             // shared skills it gives the same level at each step, for example heavy_armor_mastery
             // 13 at 40 through 40 at 74 and warrior_regeneration 1 at 43 through 7 at 74. It
@@ -246,7 +246,7 @@ public static partial class ClassSkillTables
     private static void PassivesNuker3rd() {
         // This loop follows the same per-race pattern for the magic discipline. It registers under
         // Discipline.Magus with its own unlock levels and skill set.
-        foreach (Race r in Races) {
+        foreach (Race r in EveryRace) {
             // The Magus table has 14 unlock groups: levels 40 to 56 in steps of 4, then 58 to 74
             // in steps of 2. No group has cost exceptions, so a single cost applies to every entry
             // at that level, rising from 19100 at 40 to 477000 at 74. That starts above the

@@ -23,7 +23,7 @@ namespace Game.Shared
         /// is not seen here. If AllRaces is null at that moment, each foreach below throws a
         /// NullReferenceException. If it is empty, no race gets any passives and nothing fails.
         /// </summary>
-        private static readonly Race[] Races = ClassSkills.AllRaces;
+        private static readonly Race[] RegisteredRaces = ClassSkills.AllRaces;
 
         // ---------- TIER 3 PASSIVES ("Refinement — 40lv+ merges") ----------
 
@@ -35,7 +35,7 @@ namespace Game.Shared
             // The loop makes one RegisterThird call per race. With N races, the healer table is
             // registered N times with identical contents, always under Lightbringer. A race listed
             // twice in Races is registered twice.
-            foreach (var race in Races)
+            foreach (var race in RegisteredRaces)
             {
                 // The array expression is evaluated on every iteration, so each race receives its
                 // own array and ClassSkill instances rather than a shared one. Entries run in
@@ -57,7 +57,7 @@ namespace Game.Shared
             // This loop has the same shape as the healer method, but every race is registered
             // under Warchanter. The two tables are separate literals, so an edit to one does not
             // carry over to the other.
-            foreach (var race in Races)
+            foreach (var race in RegisteredRaces)
             {
                 // Names and second and third arguments match the healer table, except for
                 // spellcaster_weapon_mastery. Its third argument is one higher in every group: 7
@@ -79,7 +79,7 @@ namespace Game.Shared
             // list is stored under whichever discipline Disciplines.Of returns for that race and
             // Archetype.Rogue. If several races map to the same discipline, the same list is
             // registered under it once for each of them.
-            foreach (var race in Races)
+            foreach (var race in RegisteredRaces)
             {
                 // Only Item1 of the tuple from Disciplines.Of is used. Since C# evaluates
                 // arguments left to right, that lookup runs once per race, before the array is

@@ -1,21 +1,13 @@
 /*
  * Builds one passive-skill table per race and registers it as a third-tier set under the
  * discipline that Disciplines.Of pairs with the rogue archetype for that race. PassivesArcher3rd
- * reads only the shared Races field and keeps no state of its own, so what a repeat call does is
+ * reads only the shared FourthRaces field and keeps no state of its own, so what a repeat call does is
  * up to RegisterThird. Rows are ordered by required level and, within a level, by skill name.
  */
 namespace Game.Shared;
 
 public static partial class ClassSkillTables
 {
-    /// <summary>
-    /// Every Passives method of ClassSkillTables walks this array and registers one table per
-    /// entry, so the count and order of entries decide how many registrations happen and in what
-    /// order. With an empty array nothing is registered. Readonly fixes only the reference; the
-    /// elements can still be changed.
-    /// </summary>
-    private static readonly Race[] Races;
-
     /// <summary>
     /// A skill name recurs at rising required levels with a rising skill level, so each row is one
     /// step of that skill: bow_mastery goes from 6 at level 40 to 7 at 43 and on to 20 at 74. Steps
@@ -28,11 +20,11 @@ public static partial class ClassSkillTables
     {
         // Every race gets identical rows; races differ only in the discipline they are filed
         // under.
-        foreach (var r in Races)
+        foreach (var r in FourthRaces)
         {
             // Only the second element of the pair is used. The null-forgiving operator only
             // silences the compiler, so if that element is null for some race, reading Value
-            // throws and no later race in Races gets a table.
+            // throws and no later race in FourthRaces gets a table.
             var (_, shaman) = Disciplines.Of(r, Archetype.Rogue);
             // The array expression is inside the loop, so it is evaluated again for each race and
             // no two races share one array instance. Required levels run 40 to 58 in steps of

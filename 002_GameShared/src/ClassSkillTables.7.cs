@@ -18,7 +18,7 @@ public static partial class ClassSkillTables
  /// Races shared by the three fourth-class methods; the loops register in this order, Human, Elf,
  /// Demon. The third-class methods spell out the same three races inline.
  /// </summary>
- private static readonly Race[] Races = { Race.Human, Race.Elf, Race.Demon };
+ private static readonly Race[] FourthRaces = { Race.Human, Race.Elf, Race.Demon };
 
  /// <summary>All 4th-class passive skills.</summary>
  private static void PassivesBuffer4th()
@@ -104,7 +104,7 @@ public static partial class ClassSkillTables
   // Every race gets the same Warchanter table. The Select and ToArray run inside the loop, so each
   // race's call receives a freshly built array of new ClassSkill objects, in tuple order id,
   // level, rung, Sp, Price.
-  foreach (var race in Races)
+  foreach (var race in FourthRaces)
    ClassSkills.RegisterFourth(race, Discipline.Warchanter, passives.Select(e => new ClassSkill(e.SkillId, e.AuthorLevel, e.Rung, e.Sp, e.Price)).ToArray());
  }
 
@@ -177,7 +177,7 @@ public static partial class ClassSkillTables
   };
   // Item1 is the first discipline Disciplines.Of returns for the Rogue archetype of each race. The
   // archer method registers against the second one.
-  foreach (var race in Races)
+  foreach (var race in FourthRaces)
    ClassSkills.RegisterFourth(race, Disciplines.Of(race, Archetype.Rogue).Item1, passives.Select(e => new ClassSkill(e.SkillId, e.AuthorLevel, e.Rung, e.Sp, e.Price)).ToArray());
 
   // Three magic_resistance rungs at levels 80, 85 and 90, all with Sp 0.
@@ -256,7 +256,7 @@ public static partial class ClassSkillTables
    ("light_armor_mastery", 90, 48, 0, 100000000),
   };
   // The Rogue archetype is resolved per race; only the second discipline of the pair is used.
-  foreach (var race in Races)
+  foreach (var race in FourthRaces)
   {
    (var first, var second) = Disciplines.Of(race, Archetype.Rogue);
    // second is nullable. The ! only silences the compiler, and .Value throws

@@ -13,12 +13,6 @@ namespace Game.Shared;
 
 public static partial class ClassSkillTables
 {
-    /// <summary>
-    /// HealerFourthRows walks this level list in order, so its length decides how many rows that
-    /// method returns and which rank the last one gets.
-    /// </summary>
-    internal static readonly int[] HealerFourthBands;
-
     private static void RegisterLightbringer()
     {
         // band is only a shorter handle for the SkillCatalog.HealerBands method group. Every call
@@ -111,12 +105,12 @@ public static partial class ClassSkillTables
     /// Each tuple becomes one row in the order given: Item1 is the level and Item2 the rank. For
     /// example, ("x", (40, 1), (48, 2)) yields two rows, and no tuples yields an empty array.
     /// </summary>
-    internal static ClassSkill[] SkillRowsA(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+    internal static ClassSkill[] axv(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
 
     /// <summary>
-    /// Builds rows exactly as SkillRowsA does, tuple by tuple, with level first and rank second.
+    /// Builds rows exactly as axv does, tuple by tuple, with level first and rank second.
     /// </summary>
-    internal static ClassSkill[] SkillRowsB(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+    internal static ClassSkill[] ays(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
 
     private static void RegisterWarriorAndArcherKits()
     {
@@ -335,10 +329,10 @@ public static partial class ClassSkillTables
     });
 
     /// <summary>
-    /// Each level at index i gets rank startRung + i. With the default of 16, the first level is
-    /// rank 16, the second rank 17, and so on.
+    /// Walks EveryFourthLevel (76 to 90) in order: each level at index i gets rank startRung + i.
+    /// With the default of 16, the first level is rank 16, the second rank 17, and so on.
     /// </summary>
-    internal static ClassSkill[] HealerFourthRows(string skill, int startRung = 16) => HealerFourthBands
+    internal static ClassSkill[] ArcherLadder(string skill, int startRung = 16) => EveryFourthLevel
         .Select((lvl, i) => new ClassSkill(skill, lvl, startRung + i))
         .ToArray();
 
@@ -363,12 +357,37 @@ public static partial class ClassSkillTables
         _ => (0, 50_000_000),
     };
     /// <summary>
-    /// Builds rows the same way as SkillRowsA: Item1 becomes the level and Item2 the rank.
+    /// Builds rows the same way as axv: Item1 becomes the level and Item2 the rank.
     /// </summary>
-    internal static ClassSkill[] SkillRowsC(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+    internal static ClassSkill[] HealerTier(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
 
     /// <summary>
-    /// Builds rows the same way as SkillRowsA, one row per tuple in order.
+    /// Builds rows the same way as axv, one row per tuple in order.
     /// </summary>
-    internal static ClassSkill[] SkillRowsD(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+    internal static ClassSkill[] BufferTier(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+
+    /// <summary>
+    /// A ladder over a level array: the level at index i gets rank startRank + i, so ({40, 49, 58}, 2)
+    /// gives ranks 2, 3 and 4. The dual, archer, buffer and magus lists call it by their own names.
+    /// </summary>
+    internal static ClassSkill[] ayu(string skill, int[] levels, int startRank) =>
+        levels.Select((lvl, i) => new ClassSkill(skill, lvl, startRank + i)).ToArray();
+    internal static ClassSkill[] ayw(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
+    internal static ClassSkill[] ayx(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
+    internal static ClassSkill[] LevelsOf(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
+    internal static ClassSkill[] SoeOf(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
+
+    /// <summary>
+    /// (level, rank) groups under the names the buffer, healer and magus lists use; each builds
+    /// its rows as ays does.
+    /// </summary>
+    internal static ClassSkill[] BuffGrp(string skill, (int, int)[] rows) => ays(skill, rows);
+    internal static ClassSkill[] MagusTier(string skill, (int, int)[] rows) => ays(skill, rows);
+    internal static ClassSkill[] ShipGrp(string skill, params (int Level, int Slot)[] rows) => ays(skill, rows);
+
+    /// <summary>The Warchanter's spirit slot, one rank per (level, rank) pair.</summary>
+    internal static ClassSkill[] SpiritSlots((int, int)[] rows) => ays("spirit_slot", rows);
+
+    /// <summary>The Warchanter's fourth-class signature song, one rank per (level, rank) pair.</summary>
+    internal static ClassSkill[] SignatureTier((int, int)[] rows) => ays("harmony_signature", rows);
 }

@@ -16,7 +16,7 @@ namespace Game.Shared;
 public static partial class ClassSkillTables
 {
     /// <summary>The base races each 4th-class catalogue is folded onto.</summary>
-    private static readonly Race[] Races =
+    private static readonly Race[] PathRaces =
     {
         Race.HumanFighter, Race.HumanMystic, Race.ElfFighter, Race.ElfMystic,
         Race.DarkElfFighter, Race.DarkElfMystic, Race.OrcFighter, Race.OrcMystic,
@@ -33,7 +33,7 @@ public static partial class ClassSkillTables
         // heavy_vitality appears at 76, 80 and 85, with third values 7, 8 and 9. rogue_evasion
         // appears at 76, 80 and 86, with third values 6, 7 and 8. Extending either one means
         // adding a row to the right group.
-        foreach (Race race in Races)
+        foreach (Race race in PathRaces)
         {
             // The array initializer is inside the loop body, so each race gets its own new array
             // and its own ClassSkill objects rather than one shared list. Rows are grouped by the
@@ -137,7 +137,7 @@ public static partial class ClassSkillTables
         // none. The fourth arguments for groups 76–79 also differ: Magus uses 2380000, 3400000,
         // 4640000 and 24800000. Rows copied from one method to the other therefore need checking
         // group by group, not just by name.
-        foreach (Race race in Races)
+        foreach (Race race in PathRaces)
         {
             // Several names appear only in some groups. mp_capacity appears at 76, 78, 81, 83, 86,
             // 88 and 90, with third values rising from 9 to 15. mp_cost_mastery appears at 78, 81
@@ -249,7 +249,7 @@ public static partial class ClassSkillTables
         // 79 (25200000 against 24800000). So the two sets of values do not follow a simple offset
         // or ratio. Every row in a group still shares one fourth value, and from 80 on it is 0,
         // just as in the other two catalogues.
-        foreach (Race race in Races)
+        foreach (Race race in PathRaces)
         {
             // Lightbringer differs from Magus only in groups 76–79, 80 and 85. It has no
             // mana_recovery rows, so groups 80 and 85 hold four rows instead of five. In those two

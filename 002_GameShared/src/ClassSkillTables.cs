@@ -116,13 +116,13 @@ public static partial class ClassSkillTables
     public static void Touch() { }
 
     /// <summary>
-    /// Every level from 76 to 90 inclusive, fifteen entries.
+    /// Every level from 76 to 90 inclusive, fifteen entries; ArcherLadder walks it.
     /// </summary>
-    internal static readonly int[] HealerFourthBands = { 76,77,78,79,80,81,82,83,84,85,86,87,88,89,90 };
+    internal static readonly int[] EveryFourthLevel = { 76,77,78,79,80,81,82,83,84,85,86,87,88,89,90 };
     /// <summary>
     /// Only the even levels of that range, eight entries from 76 to 90.
     /// </summary>
-    internal static readonly int[] HealerFourthEven = { 76,78,80,82,84,86,88,90 };
+    internal static readonly int[] EvenFourthLevels = { 76,78,80,82,84,86,88,90 };
 
     /// <summary>
     /// Runs once, on first access to the class; the first-class tables pass a null archetype, and
@@ -257,6 +257,7 @@ public static partial class ClassSkillTables
     {
         RegisterNuker3rd();
         RegisterLightbringer();
+        RegisterWarchanter();
         RegisterWarchanterBuffs();
         RegisterPreservation();
         RegisterHideKit();

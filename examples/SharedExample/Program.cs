@@ -37,6 +37,20 @@ var jobs = new Dictionary<string, (string Usage, Func<string[], object> Run)>
             var boss = new BossProfile([], [], World: bool.Parse(a[0]), EnrageSeconds: int.Parse(a[1]), EnrageSeconds2: int.Parse(a[2]));
             return $"stage 1 {boss.Enrage1}s, stage 2 {boss.Enrage2}s";
         }),
+    ["table"] = ("<race> <Fighter|Mage> <archetype|->  a registered first- or second-class table",
+        a => Rows(ClassSkills.For(Enum.Parse<Race>(a[0]), Enum.Parse<BaseClass>(a[1]), a[2] == "-" ? null : Enum.Parse<Archetype>(a[2])))),
+    ["third-table"] = ("<race> <discipline>  a registered third-class table",
+        a => Rows(ClassSkills.Third(Enum.Parse<Race>(a[0]), Enum.Parse<Discipline>(a[1])))),
+    ["fourth-table"] = ("<race> <discipline>  a registered fourth-class table (the shared rows come apart)",
+        a => Rows(ClassSkills.Fourth(Enum.Parse<Race>(a[0]), Enum.Parse<Discipline>(a[1])))),
+    ["third"] = ("<id>  a third class by id, with the id an older one maps to",
+        a => $"{ThirdClassCatalog.Get(ThirdClassCatalog.Surviving(int.Parse(a[0])))?.ToString() ?? "no such class"}"),
+    ["classes"] = ("<second class id>  the third classes under a second class",
+        a => string.Join(Environment.NewLine, ThirdClassCatalog.ForParent(int.Parse(a[0])))),
+    ["disciplines"] = ("<race> <archetype>  the disciplines a second class specialises into",
+        a => Disciplines.Of(Enum.Parse<Race>(a[0]), Enum.Parse<Archetype>(a[1]))),
+    ["skill"] = ("<skill id>  a catalogued skill's delivery and whether it is hostile",
+        a => SkillCatalog.Get(a[0]) is { } def ? $"{def.Name}: {def.Category}, {SkillFxRules.Delivery(def)}, hostile {SkillFxRules.IsHostile(def)}" : "unknown skill"),
 };
 
 if (args.Length == 0 || !jobs.TryGetValue(args[0], out var job))
@@ -55,3 +69,6 @@ catch (Exception e) when (e is FormatException or IndexOutOfRangeException or Ar
     Console.Error.WriteLine($"{args[0]}: {job.Usage} ({e.Message})");
     return 1;
 }
+
+static string Rows(IReadOnlyList<ClassSkill> rows) =>
+    $"{rows.Count} rows" + string.Concat(rows.Select(r => $"{Environment.NewLine}  level {r.LearnLevel,2}  {r.SkillId} {r.SkillLevel}"));
