@@ -51,6 +51,16 @@ var jobs = new Dictionary<string, (string Usage, Func<string[], object> Run)>
         a => Disciplines.Of(Enum.Parse<Race>(a[0]), Enum.Parse<Archetype>(a[1]))),
     ["skill"] = ("<skill id>  a catalogued skill's delivery and whether it is hostile",
         a => SkillCatalog.Get(a[0]) is { } def ? $"{def.Name}: {def.Category}, {SkillFxRules.Delivery(def)}, hostile {SkillFxRules.IsHostile(def)}" : "unknown skill"),
+    ["box"] = ("<box id>  what a box holds",
+        a => BoxCatalog.Get(a[0]) is { } box
+            ? $"{box.Id} (pick {box.PickCount}, one of: {box.OneOf})" + string.Concat(box.Entries.Select(e =>
+                $"{Environment.NewLine}  {e.ItemId} x{e.MinQty}-{e.MaxQty} at {e.Chance:P0}{(e.ForClass is { } c ? $" for {c}" : "")}{(BoxCatalog.Get(e.ItemId) != null ? " (a box)" : "")}"))
+            : "no such box"),
+    ["shop"] = ("  the Mentor Steward's rows in shelf order, with their costs",
+        a => string.Join(Environment.NewLine, MentorShop.Rows().Select(r =>
+            $"{r.Id} x{r.Row.Qty}: {string.Join(" + ", r.Row.Cost.Select(c => $"{c.Amount} {c.CurrencyItemId}"))}"))),
+    ["item"] = ("<item id>  an item's slot and kind, its Permanent price and whether it is a Mentor copy",
+        a => ItemCatalog.Get(a[0]) is { } item ? $"{item}, price {MentorShop.PermanentPrice(item)}, copy {MentorShop.IsCopy(item.Id)}" : "no such item"),
 };
 
 if (args.Length == 0 || !jobs.TryGetValue(args[0], out var job))
