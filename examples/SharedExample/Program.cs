@@ -61,6 +61,17 @@ var jobs = new Dictionary<string, (string Usage, Func<string[], object> Run)>
             $"{r.Id} x{r.Row.Qty}: {string.Join(" + ", r.Row.Cost.Select(c => $"{c.Amount} {c.CurrencyItemId}"))}"))),
     ["item"] = ("<item id>  an item's slot and kind, its Permanent price and whether it is a Mentor copy",
         a => ItemCatalog.Get(a[0]) is { } item ? $"{item}, price {MentorShop.PermanentPrice(item)}, copy {MentorShop.IsCopy(item.Id)}" : "no such item"),
+    ["sites"] = ("  the ground-biome sites from the towns and fields",
+        a => string.Join(Environment.NewLine, Biomes.Sites.Select(site => $"{site.Biome,-8} at ({site.X:0}, {site.Y:0})"))),
+    ["town"] = ("<town id>  a town's plan: plaza, avenues, gates and lots",
+        a => TownLayout.Plans.FirstOrDefault(p => p.TownId == a[0]) is { } plan
+            ? $"{plan.TownId} {plan.Shape}: plaza {plan.PlazaRadius:0} at ({plan.Centre.X:0}, {plan.Centre.Y:0}), {plan.Roads.Length} avenues, {plan.Gates.Length} gates"
+              + string.Concat(plan.Lots.Select(l => $"{Environment.NewLine}  {l.Kind,-8} {l.W:0}x{l.H:0} at ({l.Centre.X:0}, {l.Centre.Y:0}) turned {l.AngleDeg:0}"))
+            : "no such town; towns: " + string.Join(", ", Towns.All.Select(t => t.Id))),
+    ["safe"] = ("<x> <y>  whether a point is in a safe zone, and how far the nearest road is",
+        a => $"safe {WorldMap.InAnySafeZone(float.Parse(a[0]), float.Parse(a[1]))}, road {WorldMap.Roads.Min(r => r.DistanceTo(float.Parse(a[0]), float.Parse(a[1]))):0} away"),
+    ["hour"] = ("<utc time, e.g. 2026-12-15T13:30:00Z>  the game's hour of day",
+        a => GameClock.HourOfDay(DateTime.Parse(a[0], null, System.Globalization.DateTimeStyles.AdjustToUniversal)).ToString("0.00")),
 };
 
 if (args.Length == 0 || !jobs.TryGetValue(args[0], out var job))
