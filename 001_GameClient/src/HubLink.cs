@@ -5,6 +5,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Text.Json.Serialization;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.DependencyInjection;
@@ -35,7 +36,7 @@ namespace Game.Client
         {
             _connection = new HubConnectionBuilder()
                 .WithUrl(url)
-                .AddJsonProtocol()
+                .AddJsonProtocol(o => o.PayloadSerializerOptions.Converters.Add(new JsonStringEnumConverter()))
                 .WithAutomaticReconnect(ReconnectDelays)
                 .Build();
             foreach (var attach in _handlers) attach(_connection);

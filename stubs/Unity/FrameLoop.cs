@@ -36,7 +36,7 @@ namespace UnityEngine
         public static IReadOnlyList<GameObject> Objects => _objects;
 
         /// <summary>Set by Application.Quit.</summary>
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
 
         /// <summary>Enters play mode and runs every [RuntimeInitializeOnLoadMethod] in the given assemblies.</summary>
         public static void Start(params Assembly[] assemblies)

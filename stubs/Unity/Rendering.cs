@@ -34,8 +34,15 @@ namespace UnityEngine
             return s;
         }
 
-        /// <summary>A built-in shader by name; the stand-in has every one.</summary>
-        public static Shader Find(string name) => string.IsNullOrEmpty(name) ? null : Named(name);
+        private static readonly HashSet<string> BuiltIn = new HashSet<string>
+        {
+            "Standard", "Sprites/Default", "Unlit/Color", "Universal Render Pipeline/Lit",
+            "Universal Render Pipeline/Unlit", "Universal Render Pipeline/Particles/Unlit",
+        };
+
+        /// <summary>A built-in shader, or one already loaded from the project, by name; else null.</summary>
+        public static Shader Find(string name) =>
+            name != null && (BuiltIn.Contains(name) || ByName.ContainsKey(name)) ? Named(name) : null;
 
         public static int PropertyToID(string name)
         {
