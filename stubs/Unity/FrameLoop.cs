@@ -96,11 +96,17 @@ namespace UnityEngine
         /// <summary>Destroys the scene and leaves play mode, so a new run starts from nothing.</summary>
         public static void Reset()
         {
+            // Loads in flight still complete, so nothing waits on them forever.
+            while (_nextFrame.Count > 0)
+            {
+                var due = _nextFrame.ToList();
+                _nextFrame.Clear();
+                foreach (var action in due) Guard(action);
+            }
             foreach (var go in _objects.ToArray()) DestroyNow(go);
             _objects.Clear();
             _behaviours.Clear();
             _destroy.Clear();
-            _nextFrame.Clear();
             Time.Reset();
             Input.Reset();
             Graphics.BeginFrame();
