@@ -32,7 +32,7 @@ namespace UnityEngine
         internal bool _destroyed;
         private string _name = "";
 
-        public string name { get => _name; set => _name = value ?? ""; }
+        public virtual string name { get => _name; set => _name = value ?? ""; }
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => _id;
 
@@ -274,7 +274,8 @@ namespace UnityEngine
         internal GameObject _gameObject;
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject?.transform;
-        public new string name { get => _gameObject?.name ?? base.name; set { if (_gameObject != null) _gameObject.name = value; else base.name = value; } }
+        /// <summary>A component is named after its GameObject.</summary>
+        public override string name { get => _gameObject?.name ?? base.name; set { if (_gameObject != null) _gameObject.name = value; else base.name = value; } }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
