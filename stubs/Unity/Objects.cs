@@ -28,7 +28,7 @@ namespace UnityEngine
     public class Object
     {
         private static int _nextId;
-        private readonly int _id = ++_nextId;
+        private int _id = ++_nextId;
         internal bool _destroyed;
         private string _name = "";
 
@@ -75,19 +75,15 @@ namespace UnityEngine
                 return copy.GetComponent(c.GetType());
             }
             var asset = original.CloneAsset();
+            asset.ResetId();
             asset.name = original.name + "(Clone)";
             return asset;
         }
 
         /// <summary>A copy of an asset (mesh, material); engine assets override this for deep state.</summary>
         internal virtual Object CloneAsset() => (Object)MemberwiseClone();
-        internal void ResetId() => Unsafe.SetId(this, ++_nextId);
-
-        private static class Unsafe
-        {
-            private static readonly FieldInfo IdField = typeof(Object).GetField(nameof(_id), BindingFlags.NonPublic | BindingFlags.Instance);
-            public static void SetId(Object o, int id) => IdField.SetValue(o, id);
-        }
+        /// <summary>A copy made by MemberwiseClone takes an id of its own.</summary>
+        internal void ResetId() => _id = ++_nextId;
 
         public static T[] FindObjectsByType<T>(FindObjectsSortMode mode) where T : Object => FrameLoop.FindAll<T>();
         public static T FindObjectOfType<T>() where T : Object => FrameLoop.FindAll<T>().FirstOrDefault();

@@ -220,6 +220,7 @@ namespace UnityEngine
             copy.triangles = (int[])triangles.Clone();
             copy.colors = (Color[])colors.Clone();
             copy.uv = (Vector2[])uv.Clone();
+            copy.ResetId();
             return copy;
         }
 
