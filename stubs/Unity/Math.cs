@@ -125,27 +125,6 @@ namespace UnityEngine
             AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * Vector3.right;
-                float ex = MathF.Asin(Math.Clamp(-f.y, -1f, 1f)) * Mathf.Rad2Deg;
-                float ey, ez;
-                if (MathF.Abs(f.y) < 0.9999f)
-                {
-                    ey = MathF.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-                    ez = MathF.Atan2(r.y, u.y) * Mathf.Rad2Deg;
-                }
-                else
-                {
-                    ey = MathF.Atan2(-r.z, r.x) * Mathf.Rad2Deg;
-                    ez = 0f;
-                }
-                return new Vector3(Mathf.Repeat(ex, 360f), Mathf.Repeat(ey, 360f), Mathf.Repeat(ez, 360f));
-            }
-        }
-
         public static Quaternion LookRotation(Vector3 forward, Vector3 up)
         {
             Vector3 f = forward.normalized;

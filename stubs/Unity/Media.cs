@@ -92,7 +92,6 @@ namespace UnityEngine
         public void Play(string state) => Play(state, 0, 0f);
         public void CrossFadeInFixedTime(string state, float duration, int layer) => _states[Math.Max(layer, 0)] = StringToHash(state);
         public void CrossFadeInFixedTime(string state, float duration) => CrossFadeInFixedTime(state, duration, 0);
-        public void Rebind() { }
         public void Update(float deltaTime) { }
     }
 
@@ -123,7 +122,6 @@ namespace UnityEngine
             _until = Time.timeAsDouble + clip.length / Math.Max(0.01f, Math.Abs(pitch));
         }
 
-        public void PlayOneShot(AudioClip c) { var keep = clip; clip = c; Play(); clip = keep ?? c; }
         public void Stop() => _until = -1;
     }
 
@@ -229,8 +227,6 @@ namespace UnityEngine
             for (int i = 0; i < count && _live.Count < MaxParticles; i++)
                 _live.Add((_clock, p.startLifetime, p.startColor));
         }
-
-        public void Emit(int count) => Emit(new EmitParams { startLifetime = 5f, startColor = new Color32(255, 255, 255, 255) }, count);
 
         /// <summary>Advances the system's clock; restart starts it from nothing.</summary>
         public void Simulate(float t, bool withChildren, bool restart, bool fixedTimeStep)

@@ -86,8 +86,6 @@ namespace UnityEngine
         internal void ResetId() => _id = ++_nextId;
 
         public static T[] FindObjectsByType<T>(FindObjectsSortMode mode) where T : Object => FrameLoop.FindAll<T>();
-        public static T FindObjectOfType<T>() where T : Object => FrameLoop.FindAll<T>().FirstOrDefault();
-        public static T FindFirstObjectByType<T>() where T : Object => FrameLoop.FindAll<T>().FirstOrDefault();
     }
 
     public sealed class GameObject : Object
@@ -187,8 +185,6 @@ namespace UnityEngine
                 foreach (var t in Walk(child, includeInactive)) yield return t;
         }
 
-        public static GameObject Find(string name) => FrameLoop.Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
-        public static GameObject FindWithTag(string tag) => FrameLoop.Objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
 
         /// <summary>A primitive with a real mesh, a MeshRenderer and a Collider.</summary>
         public static GameObject CreatePrimitive(PrimitiveType type)
@@ -321,8 +317,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { Seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
     public class MonoBehaviour : Behaviour
     {
         internal bool _awoken, _started;
@@ -367,7 +361,6 @@ namespace UnityEngine
         public Vector3 localPosition { get => LocalPositionCore; set => LocalPositionCore = value; }
         public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
         public Vector3 localScale { get => _localScale; set => _localScale = value; }
-        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
         public Transform root => _parent == null ? this : _parent.root;
@@ -409,31 +402,13 @@ namespace UnityEngine
             set => _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-
         public Vector3 lossyScale => _parent == null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
-        public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
         public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
-            var dir = worldPosition - position;
-            if (dir.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(dir, worldUp);
-        }
-        public void LookAt(Transform target) => LookAt(target.position);
-
-        public void Rotate(float x, float y, float z) => _localRotation = _localRotation * Quaternion.Euler(x, y, z);
-        public void Translate(Vector3 d) => position += rotation * d;
-
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -467,10 +442,7 @@ namespace UnityEngine
         }
 
         public void SetAsLastSibling() { if (_parent == null) return; _parent._children.Remove(this); _parent._children.Add(this); }
-        public void SetAsFirstSibling() { if (_parent == null) return; _parent._children.Remove(this); _parent._children.Insert(0, this); }
         public int GetSiblingIndex() => _parent == null ? 0 : _parent._children.IndexOf(this);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in _children.ToArray()) c.SetParent(null); }
 
         internal override Component CloneComponent()
         {
@@ -529,27 +501,6 @@ namespace UnityEngine
             get { var a = AnchorReference + anchoredPosition; return new Vector3(a.x, a.y, _localPosition.z); }
             set { anchoredPosition = new Vector2(value.x, value.y) - AnchorReference; _localPosition.z = value.z; }
         }
-
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-            set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
-            set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-        }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var parentSize = ParentRect.size;
-            if (axis == Axis.Horizontal) sizeDelta.x = size - parentSize.x * (anchorMax.x - anchorMin.x);
-            else sizeDelta.y = size - parentSize.y * (anchorMax.y - anchorMin.y);
-        }
-
-        public enum Axis { Horizontal, Vertical }
 
         /// <summary>Bottom-left, top-left, top-right, bottom-right, in world space.</summary>
         public void GetWorldCorners(Vector3[] corners)

@@ -132,9 +132,7 @@ namespace UnityEngine
         }
 
         public void SetPixels32(Color32[] pixels) => _pixels = (Color32[])pixels.Clone();
-        public Color32[] GetPixels32() => (Color32[])_pixels.Clone();
         public Color GetPixel(int x, int y) => _pixels[y * width + x];
-        public void SetPixel(int x, int y, Color c) => _pixels[y * width + x] = c;
         public void Apply(bool updateMipmaps) => Applied++;
         public void Apply() => Applied++;
     }
@@ -168,7 +166,6 @@ namespace UnityEngine
         public Vector3[] normals { get; set; } = new Vector3[0];
         public int[] triangles { get; set; } = new int[0];
         public Color[] colors { get; set; } = new Color[0];
-        public Color32[] colors32 { get => colors.Select(c => (Color32)c).ToArray(); set => colors = value.Select(c => (Color)c).ToArray(); }
         public Vector2[] uv { get; set; } = new Vector2[0];
         public int subMeshCount { get; set; } = 1;
         public Rendering.IndexFormat indexFormat { get; set; }
@@ -187,9 +184,7 @@ namespace UnityEngine
         }
 
         public void RecalculateNormals() => normals = _vertices.Select(v => v.normalized).ToArray();
-        public void SetTriangles(int[] tris, int submesh) => triangles = tris;
         public void Clear() { _vertices = new Vector3[0]; triangles = new int[0]; colors = new Color[0]; normals = new Vector3[0]; }
-        public void MarkDynamic() { }
 
         /// <summary>Joins the meshes, each moved by its matrix, into this one.</summary>
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
@@ -469,8 +464,6 @@ namespace UnityEngine
             FrameLoop.FindAll<Camera>().Where(c => c.enabled).OrderBy(c => c.tag == "MainCamera" ? 0 : 1)
                 .FirstOrDefault(c => c.tag == "MainCamera" || c.gameObject.name == "Main Camera");
 
-        public static Camera[] allCameras => FrameLoop.FindAll<Camera>().Where(c => c.enabled).ToArray();
-
         /// <summary>The ray from the near plane through a viewport point ((0,0) bottom-left, (1,1) top-right).</summary>
         public Ray ViewportPointToRay(Vector3 p)
         {
@@ -480,25 +473,6 @@ namespace UnityEngine
             return new Ray(transform.position + rot * (local * nearClipPlane), rot * local);
         }
 
-        public Ray ScreenPointToRay(Vector3 p) => ViewportPointToRay(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
-
-        /// <summary>Where a world point falls in the viewport; z is its distance in front of the camera.</summary>
-        public Vector3 WorldToViewportPoint(Vector3 world)
-        {
-            var local = Quaternion.Inverse(transform.rotation) * (world - transform.position);
-            float tan = MathF.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            if (MathF.Abs(local.z) < 1e-6f) return new Vector3(0.5f, 0.5f, 0f);
-            return new Vector3(local.x / (local.z * tan * aspect) * 0.5f + 0.5f, local.y / (local.z * tan) * 0.5f + 0.5f, local.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 world)
-        {
-            var v = WorldToViewportPoint(world);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        }
-
-        public void Render() { Rendered++; }
-        public int Rendered { get; private set; }
     }
 
     public sealed class Light : Behaviour

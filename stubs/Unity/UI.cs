@@ -15,10 +15,7 @@ namespace UnityEngine.EventSystems
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
 
-    public class EventSystem : MonoBehaviour
-    {
-        public static EventSystem current { get; set; }
-    }
+    public class EventSystem : MonoBehaviour { }
 
     public class BaseEventData
     {
@@ -54,11 +51,6 @@ namespace UnityEngine.UI
         public Type type { get; set; }
         public bool preserveAspect { get; set; }
         public enum Type { Simple, Sliced, Tiled, Filled }
-    }
-
-    public class RawImage : Graphic
-    {
-        public Texture texture { get; set; }
     }
 
     public class GraphicRaycaster : Behaviour { }
