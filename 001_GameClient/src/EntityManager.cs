@@ -1,7 +1,8 @@
 /*
  * Keeps one EntityView per entity id. A state for a new id makes the view, a cube until the model
  * ModelLibrary picks has loaded, dressed by CharacterLook; a state for a known id feeds the view's
- * own setters. A removal destroys the view. Find and TryGetState answer for live ids only.
+ * own setters. A removal destroys the view. Find and TryGetState answer for live ids only. Each
+ * frame a view beyond DayNight.DrawDistance of CameraRig.Focus is set far; with no focus none is.
  */
 using System;
 using System.Collections.Generic;
@@ -42,6 +43,15 @@ namespace Game.Client
             view.SetDead(state.Dead);
             view.SetWeapons(state.Weapon, state.Magic, state.Shield);
             view.SetArmor(state.Armored);
+        }
+
+        private void Update()
+        {
+            var focus = CameraRig.Focus;
+            foreach (var view in _views.Values)
+                if (view != null)
+                    view.SetFar(focus.HasValue && Vector2.Distance(WorldMapper.ToServer(view.transform.position),
+                        WorldMapper.ToServer(focus.Value)) > DayNight.DrawDistance);
         }
 
         private EntityView Spawn(EntityDto state)

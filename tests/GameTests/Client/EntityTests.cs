@@ -53,6 +53,31 @@ public class EntityTests : FrameTest
     }
 
     [Fact]
+    public void EntityManager_HidesUnitsBeyondTheDrawDistanceOfTheFocus()
+    {
+        PlayerPrefs.SetFloat(DayNight.EntityPref, 2000f);      // "Very close"
+        DayNight.LoadPrefs();
+        Guid self = Guid.NewGuid(), wolf = Guid.NewGuid(), boar = Guid.NewGuid();
+        var entities = new GameObject("Entities").AddComponent<EntityManager>();
+        new GameObject("Main Camera", typeof(Camera)).AddComponent<CameraRig>().Entities = entities;
+        entities.SetSelf(self);
+        entities.Apply(new EntityDto { Id = self, Kind = EntityKind.Player, X = 24000f, Y = 24000f }, NetClock.Now);
+        entities.Apply(new EntityDto { Id = wolf, Kind = EntityKind.Mob, X = 34000f, Y = 24000f }, NetClock.Now);
+        entities.Apply(new EntityDto { Id = boar, Kind = EntityKind.Mob, X = 25500f, Y = 24000f }, NetClock.Now);
+        Frames(3);
+        Assert.True(entities.Find(wolf).Far);
+        Assert.False(entities.Find(boar).Far);
+        Assert.False(entities.Find(self).Far);
+
+        // The local character warps beside the wolf: it is drawn again, and the boar is now far.
+        entities.Apply(new EntityDto { Id = self, Kind = EntityKind.Player, X = 33000f, Y = 24000f, Warp = 1 }, NetClock.Now);
+        Frames(3);
+        Assert.False(entities.Find(wolf).Far);
+        Assert.True(entities.Find(boar).Far);
+        DayNight.EntityDistance = DayNight.EntityDefault;
+    }
+
+    [Fact]
     public void CombatEvent_PlaysEffectsAndSoundsThroughTheEntities()
     {
         Guid self = Guid.NewGuid(), wolf = Guid.NewGuid();
