@@ -48,10 +48,12 @@ namespace Game.Client
         private void Update()
         {
             var focus = CameraRig.Focus;
+            var centre = focus.HasValue ? WorldMapper.ToServer(focus.Value) : default;
+            var reach = DayNight.DrawDistance;
             foreach (var view in _views.Values)
                 if (view != null)
-                    view.SetFar(focus.HasValue && Vector2.Distance(WorldMapper.ToServer(view.transform.position),
-                        WorldMapper.ToServer(focus.Value)) > DayNight.DrawDistance);
+                    view.SetFar(focus.HasValue
+                        && Vector2.Distance(WorldMapper.ToServer(view.transform.position), centre) > reach);
         }
 
         private EntityView Spawn(EntityDto state)
