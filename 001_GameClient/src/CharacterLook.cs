@@ -1,10 +1,11 @@
 /*
  * Dresses a figure by the player's chosen look. Apply clamps each choice into its table, shows
  * only the wanted hair pieces, tints hair and skin materials with per-material property blocks,
- * and then multiplies the figure's scale by Build. SkinTone picks the skin tone, and Dress swaps
- * the underwear for the ranger pieces when armoured. The in-world player and the menu preview both
- * use the same Apply.
+ * and then sets the figure's scale to its scale before the first Apply times Build. SkinTone picks
+ * the skin tone, and Dress swaps the underwear for the ranger pieces when armoured. The in-world
+ * player and the menu preview both use the same Apply.
  */
+using System.Runtime.CompilerServices;
 using Game.Shared;
 using UnityEngine;
 
@@ -93,10 +94,10 @@ namespace Game.Client
                     r.SetPropertyBlock(block, i);
                 }
             }
-            // The race scale multiplies whatever scale the model already has. An elf on a
-            // unit-scaled prefab ends at (0.9, 1.1, 0.9), and a second call on the same model
-            // compounds the scale.
-            model.transform.localScale = Vector3.Scale(model.transform.localScale, Build(race, gender));
+            // The race scale multiplies the scale the model had before its first Apply. An elf on a
+            // unit-scaled prefab ends at (0.9, 1.1, 0.9), however often its look is applied again.
+            var own = OwnScales.GetValue(model, m => new StrongBox<Vector3>(m.transform.localScale)).Value;
+            model.transform.localScale = Vector3.Scale(own, Build(race, gender));
         }
 
         /// <summary>Underwear shows when unarmoured; the ranger pieces, bar the hood, show when armoured.</summary>
@@ -134,6 +135,8 @@ namespace Game.Client
             return c;
         }
 
+        /// <summary>Each dressed figure's scale before its first Apply.</summary>
+        static readonly ConditionalWeakTable<GameObject, StrongBox<Vector3>> OwnScales = new ConditionalWeakTable<GameObject, StrongBox<Vector3>>();
         static readonly int BaseColorId = Shader.PropertyToID("_BaseColor");
         static readonly int ColorId = Shader.PropertyToID("_Color");
     }
