@@ -115,10 +115,10 @@ namespace Game.Client
 
         private static IEnumerable<string> PlayerKeys(Race race, BaseClass baseClass, Gender gender)
         {
-            // For female players, this key is probed before the race-and-class key.
-            if (gender == Gender.Female) yield return "Models/player_female";
             string cls = baseClass.ToString().ToLowerInvariant();
             yield return $"Models/player_{race.ToString().ToLowerInvariant()}_{cls}";
+            // For female players, this key is probed after the race-and-class key.
+            if (gender == Gender.Female) yield return "Models/player_female";
             yield return $"Models/player_{cls}";
             yield return "Models/player";
         }

@@ -146,27 +146,38 @@ public class ClientRulesTests : FrameTest
         var data = Path.Combine(Path.GetTempPath(), $"assets-{Guid.NewGuid():N}");
         var models = Path.Combine(data, "Content", "Models");
         Directory.CreateDirectory(models);
-        foreach (var name in new[] { "mob_undead", "npc_anvil", "npc_female", "player_demon_mage", "humanoid" })
+        foreach (var name in new[] { "mob_undead", "npc_anvil", "npc_female", "player_demon_mage", "player_female", "humanoid" })
             File.WriteAllText(Path.Combine(models, name + ".prefab"), "");
         var before = Environment.GetEnvironmentVariable("UNITY_DATA_PATH");
         Environment.SetEnvironmentVariable("UNITY_DATA_PATH", data);
         try
         {
-            string mob = null, anvil = null, player = null, npc = null;
+            string mob = null, anvil = null, player = null, npc = null, female = null;
             ModelLibrary.Prefab(new EntityDto { Kind = EntityKind.Mob, Category = MobCategory.Undead, Role = MobRole.Boss }, p => mob = p?.name);
             var at = WorldMap.Npcs.First(n => n.Role == NpcRole.Anvil);
             ModelLibrary.Prefab(new EntityDto { Kind = EntityKind.Npc, Gender = Gender.Female, X = at.X + 0.5f, Y = at.Y }, p => anvil = p?.name);
             ModelLibrary.PlayerPrefab(Race.Demon, BaseClass.Mage, Gender.Male, p => player = p?.name);
+            ModelLibrary.PlayerPrefab(Race.Demon, BaseClass.Mage, Gender.Female, p => female = p?.name);
             ModelLibrary.Prefab(new EntityDto { Kind = EntityKind.Npc, Gender = Gender.Female, X = 1f, Y = 1f }, p => npc = p?.name);
             Frames(12);
             // mob_undead_boss is missing, so the category key is next; an anvil's own model comes
-            // before the female one.
+            // before the female one, and a race-and-class model before the female player's.
             Assert.Equal(("mob_undead", "npc_anvil", "player_demon_mage", "npc_female"), (mob, anvil, player, npc));
+            Assert.Equal("player_demon_mage", female);
         }
         finally
         {
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", before);
         }
+    }
+
+    [Fact]
+    public void CharacterLook_ScalesByRaceOnceHoweverOftenApplied()
+    {
+        var model = new GameObject("Figure");
+        CharacterLook.Apply(model, Race.Elf, Gender.Female, 0, 0, 2);
+        CharacterLook.Apply(model, Race.Elf, Gender.Female, 3, 1, 4);    // the preview's new hair and tone
+        Assert.Equal(new Vector3(0.9f, 1.1f, 0.9f), model.transform.localScale);
     }
 
     [Fact]
