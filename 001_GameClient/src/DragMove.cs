@@ -51,14 +51,14 @@ namespace Game.Client
         /// </summary>
         private void Clamp()
         {
-            // Works in parent space, building the panel's rectangle from its anchor point,
-            // anchoredPosition, pivot and size.
+            // Works in parent space, building the panel's rectangle from its anchor point (placed
+            // by the pivot between the two anchors), anchoredPosition, pivot and size.
             var parent = Target.parent as RectTransform;
             if (parent == null) return;
             var size = Target.rect.size;
             var anchor = new Vector2(
-                Mathf.Lerp(parent.rect.xMin, parent.rect.xMax, (Target.anchorMin.x + Target.anchorMax.x) * 0.5f),
-                Mathf.Lerp(parent.rect.yMin, parent.rect.yMax, (Target.anchorMin.y + Target.anchorMax.y) * 0.5f));
+                Mathf.Lerp(parent.rect.xMin, parent.rect.xMax, Mathf.Lerp(Target.anchorMin.x, Target.anchorMax.x, Target.pivot.x)),
+                Mathf.Lerp(parent.rect.yMin, parent.rect.yMax, Mathf.Lerp(Target.anchorMin.y, Target.anchorMax.y, Target.pivot.y)));
             var position = Target.anchoredPosition;
             var lowerLeft = anchor + position - new Vector2(Target.pivot.x * size.x, Target.pivot.y * size.y);
             var upperRight = lowerLeft + size;
