@@ -24,8 +24,8 @@ namespace Game.Client
             if (tick <= 0) return Now;
             if (tick < _lastTick) _has = false;   // clock reset
             _lastTick = tick;
-            // Each tick counts 0.1 s: tick 500 is about 50 s.
-            double srv = tick * (double)0.1f;
+            // Each tick counts 0.1 s: tick 500 is 50 s.
+            double srv = tick * 0.1;
             double err = srv - UnityEngine.Time.timeAsDouble;
             if (!_has) { _offset = err; _has = true; return srv; }
             // Fast attack, slow decay.
