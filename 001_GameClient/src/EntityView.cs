@@ -41,6 +41,8 @@ namespace Game.Client
         /// shows its originals.
         /// </summary>
         private readonly Dictionary<Renderer, Material[]> _modelSolid = new Dictionary<Renderer, Material[]>();
+        /// <summary>The fade copies each renderer in _modelSolid wears, destroyed when it leaves the map.</summary>
+        private readonly Dictionary<Renderer, Material[]> _modelFaded = new Dictionary<Renderer, Material[]>();
 
         private Vector3 _toPos;                         // current segment end (server anchor)
         private bool _hasFrom;                           // false until the first server sample lands
@@ -248,12 +250,13 @@ namespace Game.Client
             {
                 foreach (var kv in _modelSolid)
                 {
-                    if (kv.Key == null) continue;
-                    foreach (var m in kv.Key.sharedMaterials)
+                    foreach (var m in _modelFaded[kv.Key])
                         if (m != null) Destroy(m);
+                    if (kv.Key == null) continue;
                     kv.Key.sharedMaterials = kv.Value;
                 }
                 _modelSolid.Clear();
+                _modelFaded.Clear();
                 return;
             }
             if (!_fadeShaderSearched)
@@ -266,11 +269,17 @@ namespace Game.Client
             }
             if (_fadeShader == null) return;
             // Renderers destroyed since the last pass, such as replaced weapon pieces, compare
-            // equal to null and are removed from the map.
+            // equal to null and are removed from the map, and their fade copies are destroyed.
             var dead = new List<Renderer>();
             foreach (var r in _modelSolid.Keys)
                 if (r == null) dead.Add(r);
-            foreach (var r in dead) _modelSolid.Remove(r);
+            foreach (var r in dead)
+            {
+                foreach (var m in _modelFaded[r])
+                    if (m != null) Destroy(m);
+                _modelFaded.Remove(r);
+                _modelSolid.Remove(r);
+            }
             // Renderers added after the first fade, such as a newly hung weapon, get copies on
             // this pass. Every renderer then receives the current alpha.
             foreach (var r in _model.GetComponentsInChildren<Renderer>(true))
@@ -281,6 +290,7 @@ namespace Game.Client
                     var faded = new Material[original.Length];
                     for (int i = 0; i < original.Length; i++) faded[i] = FadeCopy(original[i]);
                     _modelSolid[r] = original;
+                    _modelFaded[r] = faded;
                     r.sharedMaterials = faded;   // instances: other views keep their own
                 }
                 foreach (var m in r.sharedMaterials)
