@@ -669,6 +669,8 @@ namespace Game.Client
             // Merging submeshes leaves one submesh, so the single placeholder material covers the
             // whole shape.
             m2.CombineMeshes(combined, mergeSubMeshes: true, useMatrices: true);
+            // The coloured copies served only the merge.
+            foreach (var part in combined) Destroy(part.mesh);
             m2.RecalculateBounds();
             // Placeholders are model 0 with an identity fit, so every kind's model count is 1
             // until prefabs load.
