@@ -33,7 +33,7 @@ namespace UnityEngine
         public static string version => "1.0";
         public static void Quit() => FrameLoop.QuitRequested = true;
 
-        /// <summary>The project's Assets folder: UNITY_DATA_PATH, else 001_GameClient/Assets found above this directory.</summary>
+        /// <summary>The project's Assets folder: UNITY_DATA_PATH, else GameClient/Assets found above this directory.</summary>
         public static string dataPath
         {
             get
@@ -43,7 +43,7 @@ namespace UnityEngine
                 foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                     for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
                     {
-                        var assets = Path.Combine(dir.FullName, "001_GameClient", "Assets");
+                        var assets = Path.Combine(dir.FullName, "GameClient", "Assets");
                         if (Directory.Exists(assets)) return assets;
                     }
                 return Path.Combine(Directory.GetCurrentDirectory(), "Assets");

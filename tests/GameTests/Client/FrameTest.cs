@@ -17,7 +17,7 @@ public abstract class FrameTest : IDisposable
     static FrameTest()
     {
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", Path.Combine(Path.GetTempPath(), $"game-tests-{Guid.NewGuid():N}.json"));
-        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Root, "001_GameClient", "Assets"));
+        Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(Root, "GameClient", "Assets"));
     }
 
     protected FrameTest()
