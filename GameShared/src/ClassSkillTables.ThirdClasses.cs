@@ -29,40 +29,40 @@ public static partial class ClassSkillTables
         shared.AddRange(band("urgent_heal", 1, 1).Take(4).ToArray());
         shared.AddRange(band("ultimate_heal", 5, 1));
         shared.AddRange(band("ultimate_party_heal", 5, 1));
-        shared.AddRange(ays("resurrection_field", (44, 1), (58, 2), (66, 3), (74, 4)));
-        shared.AddRange(ays("antidote", (44, 3), (52, 4), (58, 5), (62, 6), (66, 7), (70, 8), (74, 9)));
+        shared.AddRange(LevelRanks("resurrection_field", (44, 1), (58, 2), (66, 3), (74, 4)));
+        shared.AddRange(LevelRanks("antidote", (44, 3), (52, 4), (58, 5), (62, 6), (66, 7), (70, 8), (74, 9)));
         shared.AddRange(band("mana_ray", 4, 1));
         shared.AddRange(band("mana_strain", 3, 1));
-        shared.AddRange(ays("meditation", (56, 1), (60, 2), (64, 3), (68, 4)));
-        shared.AddRange(ays("weapon_break", (62, 1), (66, 2), (70, 3), (74, 4)));
+        shared.AddRange(LevelRanks("meditation", (56, 1), (60, 2), (64, 3), (68, 4)));
+        shared.AddRange(LevelRanks("weapon_break", (62, 1), (66, 2), (70, 3), (74, 4)));
         shared.Add(new ClassSkill("conceal", 40, 1));
         // These ids come from SkillCatalog.CastId with a stat key instead of a literal id, so the
         // stored skill name is whatever CastId returns for that key.
-        shared.AddRange(ays(SkillCatalog.CastId("atk_phys"), (40, 3)));
-        shared.AddRange(ays(SkillCatalog.CastId("def_phys"), (44, 3)));
-        shared.AddRange(ays(SkillCatalog.CastId("atk_mag"), (44, 3), (52, 4)));
-        shared.AddRange(ays(SkillCatalog.CastId("def_mag"), (44, 3), (52, 4)));
-        shared.AddRange(ays(SkillCatalog.CastId("accuracy"), (40, 2), (48, 3), (56, 4)));
-        shared.AddRange(ays(SkillCatalog.CastId("spd_eva"), (44, 3), (52, 4)));
-        shared.AddRange(ays(SkillCatalog.CastId("spd_as"), (44, 1), (52, 3)));
-        shared.AddRange(ays(SkillCatalog.CastId("spd_cast"), (48, 3)));
-        shared.AddRange(ays(SkillCatalog.CastId("vamp"), (44, 3), (58, 4), (72, 5)));
-        shared.AddRange(ays(SkillCatalog.CastId("interrupt"), (44, 3), (52, 5), (60, 6), (68, 7)));
-        shared.AddRange(ays(SkillCatalog.CastId("crit_rate"), (44, 5), (52, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("crit_dmg"), (40, 4), (48, 5), (56, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("mcrit_rate"), (62, 3), (70, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("hp_max"), (44, 1), (48, 2), (52, 3), (56, 4), (64, 5), (70, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("mp_max"), (44, 1), (48, 2), (52, 3), (56, 4), (62, 5), (70, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("hp_regen"), (48, 4), (56, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("mp_regen"), (40, 2), (48, 4), (56, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("cc_res_mag"), (40, 2), (48, 3), (56, 4)));
-        shared.AddRange(ays(SkillCatalog.CastId("cc_res_phys"), (40, 1), (52, 2), (64, 3), (72, 4)));
-        shared.AddRange(ays(SkillCatalog.CastId("shield_block"), (40, 1), (48, 2), (56, 3), (62, 4), (66, 5), (70, 6)));
-        shared.AddRange(ays(SkillCatalog.CastId("shield_def"), (58, 1), (66, 2), (72, 3)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("atk_phys"), (40, 3)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("def_phys"), (44, 3)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("atk_mag"), (44, 3), (52, 4)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("def_mag"), (44, 3), (52, 4)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("accuracy"), (40, 2), (48, 3), (56, 4)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("spd_eva"), (44, 3), (52, 4)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("spd_as"), (44, 1), (52, 3)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("spd_cast"), (48, 3)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("vamp"), (44, 3), (58, 4), (72, 5)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("interrupt"), (44, 3), (52, 5), (60, 6), (68, 7)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("crit_rate"), (44, 5), (52, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("crit_dmg"), (40, 4), (48, 5), (56, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("mcrit_rate"), (62, 3), (70, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("hp_max"), (44, 1), (48, 2), (52, 3), (56, 4), (64, 5), (70, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("mp_max"), (44, 1), (48, 2), (52, 3), (56, 4), (62, 5), (70, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("hp_regen"), (48, 4), (56, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("mp_regen"), (40, 2), (48, 4), (56, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("cc_res_mag"), (40, 2), (48, 3), (56, 4)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("cc_res_phys"), (40, 1), (52, 2), (64, 3), (72, 4)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("shield_block"), (40, 1), (48, 2), (56, 3), (62, 4), (66, 5), (70, 6)));
+        shared.AddRange(LevelRanks(SkillCatalog.CastId("shield_def"), (58, 1), (66, 2), (72, 3)));
         shared.Add(new ClassSkill("holy_frenzy", 52, 2));
-        shared.AddRange(ays("mana_blessing", (58, 1), (66, 2), (72, 3)));
-        shared.AddRange(ays("great_might", (58, 1), (66, 2), (72, 3)));
-        shared.AddRange(ays("great_bulwark", (58, 1), (66, 2), (72, 3)));
+        shared.AddRange(LevelRanks("mana_blessing", (58, 1), (66, 2), (72, 3)));
+        shared.AddRange(LevelRanks("great_might", (58, 1), (66, 2), (72, 3)));
+        shared.AddRange(LevelRanks("great_bulwark", (58, 1), (66, 2), (72, 3)));
 
         // shared itself is never changed here. Each Concat chain builds a fresh sequence and
         // ToArray snapshots it, so every race gets all the shared rows plus only its own extras.
@@ -105,12 +105,7 @@ public static partial class ClassSkillTables
     /// Each tuple becomes one row in the order given: Item1 is the level and Item2 the rank. For
     /// example, ("x", (40, 1), (48, 2)) yields two rows, and no tuples yields an empty array.
     /// </summary>
-    internal static ClassSkill[] axv(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
-
-    /// <summary>
-    /// Builds rows exactly as axv does, tuple by tuple, with level first and rank second.
-    /// </summary>
-    internal static ClassSkill[] ays(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
+    internal static ClassSkill[] LevelRanks(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
 
     private static void RegisterWarriorAndArcherKits()
     {
@@ -136,24 +131,24 @@ public static partial class ClassSkillTables
         var bpMana      = new[] { 28000, 50000, 80000, 170000, 280000, 390000, 880000 };
         var bpCash      = new[] { 42000, 65000, 80000, 170000, 280000, 390000, 880000 };
 
-        // r2 holds the rows that both warrior disciplines start from. It is copied rather than
-        // shared, so the additions made for one discipline never show up in the other.
-        var r2 = new System.Collections.Generic.List<ClassSkill>();
-        r2.AddRange(ayu("final_stand", new[] { 40, 52, 60 }, 1));
-        r2.AddRange(ayu("battle_regeneration", new[] { 40, 49, 58 }, 2));
-        r2.AddRange(ayu("battle_resilience", new[] { 49, 62 }, 2));
-        r2.AddRange(ayu("monster_knowledge_active", new[] { 40, 46, 52, 58, 64 }, 2));
-        r2.Add(new ClassSkill("overpower", 40, 2));
+        // warriorShared holds the rows that both warrior disciplines start from. It is copied
+        // rather than shared, so the additions made for one discipline never show up in the other.
+        var warriorShared = new System.Collections.Generic.List<ClassSkill>();
+        warriorShared.AddRange(LevelLadder("final_stand", new[] { 40, 52, 60 }, 1));
+        warriorShared.AddRange(LevelLadder("battle_regeneration", new[] { 40, 49, 58 }, 2));
+        warriorShared.AddRange(LevelLadder("battle_resilience", new[] { 49, 62 }, 2));
+        warriorShared.AddRange(LevelLadder("monster_knowledge_active", new[] { 40, 46, 52, 58, 64 }, 2));
+        warriorShared.Add(new ClassSkill("overpower", 40, 2));
 
-        // new List(r2) copies the elements, so adding battle_presence ranks 2 and 3 and
-        // battle_defence ranks 2 and 3 here leaves r2 and warlordShared unchanged.
-        var ravShared = new System.Collections.Generic.List<ClassSkill>(r2);
+        // new List(warriorShared) copies the elements, so adding battle_presence ranks 2 and 3 and
+        // battle_defence ranks 2 and 3 here leaves warriorShared and warlordShared unchanged.
+        var ravShared = new System.Collections.Generic.List<ClassSkill>(warriorShared);
         ravShared.Add(new ClassSkill("battle_presence", 46, 2));
         ravShared.Add(new ClassSkill("battle_presence", 55, 3));
         ravShared.Add(new ClassSkill("battle_defence", 43, 2));
         ravShared.Add(new ClassSkill("battle_defence", 52, 3));
 
-        var warlordShared = new System.Collections.Generic.List<ClassSkill>(r2);
+        var warlordShared = new System.Collections.Generic.List<ClassSkill>(warriorShared);
         // Warlord alone gets battle_regeneration ranks 5 and 6, at levels 64 and 70, on top of the
         // base rows.
         warlordShared.Add(new ClassSkill("battle_regeneration", 64, 5));
@@ -179,49 +174,49 @@ public static partial class ClassSkillTables
                 ClassSkills.RegisterThird(race, disc, singles.ToArray());
             }
 
-        // py goes to Warlord for all three races. taunting_shout appears twice, as rank 1 at level
-        // 52 and rank 2 at level 74.
-        var py = new System.Collections.Generic.List<ClassSkill>() { new("battle_revival", 70, 1), new("taunting_shout", 52, 1), new("taunting_shout", 74, 2) };
-        py.AddRange(ayu("shocking_shout", waraoeRungs, 1));
-        py.AddRange(ayu("waraoe_wirlwind", waraoeRungs, 1));
+        // shouts goes to Warlord for all three races. taunting_shout appears twice, as rank 1 at
+        // level 52 and rank 2 at level 74.
+        var shouts = new System.Collections.Generic.List<ClassSkill>() { new("battle_revival", 70, 1), new("taunting_shout", 52, 1), new("taunting_shout", 74, 2) };
+        shouts.AddRange(LevelLadder("shocking_shout", waraoeRungs, 1));
+        shouts.AddRange(LevelLadder("waraoe_wirlwind", waraoeRungs, 1));
         foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
-            ClassSkills.RegisterThird(race, Discipline.Warlord, py.ToArray());
+            ClassSkills.RegisterThird(race, Discipline.Warlord, shouts.ToArray());
 
         // Each race's Warlord also gets its own support skill on SkillCatalog.WaraoeSupportLevels
         // and its own shout on waraoeRungs. Concat keeps the support rows ahead of the shout rows.
-        ClassSkills.RegisterThird(Race.Human, Discipline.Warlord, ayu("waraoe_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(ayu("shattering_shout", waraoeRungs, 1)).ToArray());
-        ClassSkills.RegisterThird(Race.Demon, Discipline.Warlord, ayu("waraoe_blood_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(ayu("breaking_shout", waraoeRungs, 1)).ToArray());
-        ClassSkills.RegisterThird(Race.Elf, Discipline.Warlord, ayu("waraoe_life_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(ayu("crippling_shout", waraoeRungs, 1)).ToArray());
+        ClassSkills.RegisterThird(Race.Human, Discipline.Warlord, LevelLadder("waraoe_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(LevelLadder("shattering_shout", waraoeRungs, 1)).ToArray());
+        ClassSkills.RegisterThird(Race.Demon, Discipline.Warlord, LevelLadder("waraoe_blood_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(LevelLadder("breaking_shout", waraoeRungs, 1)).ToArray());
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Warlord, LevelLadder("waraoe_life_support", SkillCatalog.WaraoeSupportLevels, 1).Concat(LevelLadder("crippling_shout", waraoeRungs, 1)).ToArray());
 
-        // rav is used only for Human Ravager. The two focus skills share the WarriorFocusLevels
-        // array.
-        var rav = new System.Collections.Generic.List<ClassSkill>();
-        rav.AddRange(ayu("warrior_focus", SkillCatalog.WarriorFocusLevels, 1));
-        rav.AddRange(ayu("focus_mastery", SkillCatalog.WarriorFocusLevels, 1));
-        rav.AddRange(ayu("focused_blast", SkillCatalog.FocusedBlastLevels, 1));
-        rav.AddRange(ayu("focused_double_slash", SkillCatalog.FocusedDoubleLevels, 1));
-        rav.AddRange(ayu("focused_tripple_slash", SkillCatalog.FocusedTripleLevels, 1));
-        rav.AddRange(ayu("champion_presence", SkillCatalog.W3PresenceLevels, 1));
-        rav.AddRange(ayu("warrior_human_slash", waraoeRungs, 1));
-        ClassSkills.RegisterThird(Race.Human, Discipline.Ravager, rav.ToArray());
+        // humanRavager is used only for Human Ravager. The two focus skills share the
+        // WarriorFocusLevels array.
+        var humanRavager = new System.Collections.Generic.List<ClassSkill>();
+        humanRavager.AddRange(LevelLadder("warrior_focus", SkillCatalog.WarriorFocusLevels, 1));
+        humanRavager.AddRange(LevelLadder("focus_mastery", SkillCatalog.WarriorFocusLevels, 1));
+        humanRavager.AddRange(LevelLadder("focused_blast", SkillCatalog.FocusedBlastLevels, 1));
+        humanRavager.AddRange(LevelLadder("focused_double_slash", SkillCatalog.FocusedDoubleLevels, 1));
+        humanRavager.AddRange(LevelLadder("focused_tripple_slash", SkillCatalog.FocusedTripleLevels, 1));
+        humanRavager.AddRange(LevelLadder("champion_presence", SkillCatalog.W3PresenceLevels, 1));
+        humanRavager.AddRange(LevelLadder("warrior_human_slash", waraoeRungs, 1));
+        ClassSkills.RegisterThird(Race.Human, Discipline.Ravager, humanRavager.ToArray());
 
-        // bek is used only for Demon Ravager.
-        var bek = new System.Collections.Generic.List<ClassSkill>();
-        bek.AddRange(ayu("berserker_presence", SkillCatalog.W3PresenceLevels, 1));
-        bek.AddRange(ayu("warrior_demon_slash", waraoeRungs, 1));
-        bek.AddRange(ayu("battle_frenzy", SkillCatalog.W3FrenzyLevels, 1));
-        bek.AddRange(ayu("sword_shock", waraoeRungs, 1));
-        bek.AddRange(ayu("demonic_smash", waraoeRungs, 1));
-        ClassSkills.RegisterThird(Race.Demon, Discipline.Ravager, bek.ToArray());
+        // demonRavager is used only for Demon Ravager.
+        var demonRavager = new System.Collections.Generic.List<ClassSkill>();
+        demonRavager.AddRange(LevelLadder("berserker_presence", SkillCatalog.W3PresenceLevels, 1));
+        demonRavager.AddRange(LevelLadder("warrior_demon_slash", waraoeRungs, 1));
+        demonRavager.AddRange(LevelLadder("battle_frenzy", SkillCatalog.W3FrenzyLevels, 1));
+        demonRavager.AddRange(LevelLadder("sword_shock", waraoeRungs, 1));
+        demonRavager.AddRange(LevelLadder("demonic_smash", waraoeRungs, 1));
+        ClassSkills.RegisterThird(Race.Demon, Discipline.Ravager, demonRavager.ToArray());
 
-        // dan is used only for Elf Ravager, and its sword_blast reuses the FocusedBlastLevels
+        // elfRavager is used only for Elf Ravager, and its sword_blast reuses the FocusedBlastLevels
         // steps.
-        var dan = new System.Collections.Generic.List<ClassSkill>();
-        dan.AddRange(ayu("saints_presence", SkillCatalog.W3PresenceLevels, 1));
-        dan.AddRange(ayu("warrior_elf_slash", waraoeRungs, 1));
-        dan.AddRange(ayu("warrior_sword_dance", waraoeRungs, 1));
-        dan.AddRange(ayu("sword_blast", SkillCatalog.FocusedBlastLevels, 1));
-        ClassSkills.RegisterThird(Race.Elf, Discipline.Ravager, dan.ToArray());
+        var elfRavager = new System.Collections.Generic.List<ClassSkill>();
+        elfRavager.AddRange(LevelLadder("saints_presence", SkillCatalog.W3PresenceLevels, 1));
+        elfRavager.AddRange(LevelLadder("warrior_elf_slash", waraoeRungs, 1));
+        elfRavager.AddRange(LevelLadder("warrior_sword_dance", waraoeRungs, 1));
+        elfRavager.AddRange(LevelLadder("sword_blast", SkillCatalog.FocusedBlastLevels, 1));
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Ravager, elfRavager.ToArray());
     }
 
     /// <summary>
@@ -239,77 +234,77 @@ public static partial class ClassSkillTables
         var dsShared = new System.Collections.Generic.List<ClassSkill>();
         dsShared.Add(new ClassSkill("sprint", 46, 2));
         dsShared.Add(new ClassSkill("evasion_boost", 60, 2));
-        dsShared.AddRange(ayw("vital_points", new[] { 52, 64, 74 }, 1));
+        dsShared.AddRange(LevelLadder("vital_points", new[] { 52, 64, 74 }, 1));
         // This overpower row uses the five-value form, with SkillCatalog.RogueSp[0] as the fourth
         // value and null as the fifth. Reading index 0 throws if RogueSp is empty.
         dsShared.Add(new ClassSkill("overpower", 40, 1, SkillCatalog.RogueSp[0], null));
 
         // Each discipline list copies dsShared first, so the shared rows always come before the
         // race's own skills.
-        var nullboldSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
-        nullboldSkills.AddRange(ayw("killing_stab", combatRungs, 1));
-        nullboldSkills.AddRange(ayw("heavy_stab", combatRungs, 1));
-        nullboldSkills.AddRange(ayw("rouge_huamn_pahantom_jump", lastRungs, 1));
-        nullboldSkills.AddRange(ayw("lethal_focus", whirlLetPotionRungs, 1));
+        var nullbladeSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
+        nullbladeSkills.AddRange(LevelLadder("killing_stab", combatRungs, 1));
+        nullbladeSkills.AddRange(LevelLadder("heavy_stab", combatRungs, 1));
+        nullbladeSkills.AddRange(LevelLadder("rouge_huamn_pahantom_jump", lastRungs, 1));
+        nullbladeSkills.AddRange(LevelLadder("lethal_focus", whirlLetPotionRungs, 1));
 
         var phantomSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
-        phantomSkills.AddRange(ayw("killing_stab", combatRungs, 1));
-        phantomSkills.AddRange(ayw("swift_stab", combatRungs, 1));
-        phantomSkills.AddRange(ayw("rouge_elf_pahantom_jump", lastRungs, 1));
-        phantomSkills.AddRange(ayw("lethal_precision", whirlLetPotionRungs, 1));
+        phantomSkills.AddRange(LevelLadder("killing_stab", combatRungs, 1));
+        phantomSkills.AddRange(LevelLadder("swift_stab", combatRungs, 1));
+        phantomSkills.AddRange(LevelLadder("rouge_elf_pahantom_jump", lastRungs, 1));
+        phantomSkills.AddRange(LevelLadder("lethal_precision", whirlLetPotionRungs, 1));
 
         var venomweaverSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
-        venomweaverSkills.AddRange(ayw("venom_stab", combatRungs, 1));
-        venomweaverSkills.AddRange(ayw("venom_burst", combatRungs, 1));
-        venomweaverSkills.AddRange(ayw("rouge_demon_pahantom_jump", lastRungs, 1));
-        venomweaverSkills.AddRange(ayw("lethal_frenzy", whirlLetPotionRungs, 1));
+        venomweaverSkills.AddRange(LevelLadder("venom_stab", combatRungs, 1));
+        venomweaverSkills.AddRange(LevelLadder("venom_burst", combatRungs, 1));
+        venomweaverSkills.AddRange(LevelLadder("rouge_demon_pahantom_jump", lastRungs, 1));
+        venomweaverSkills.AddRange(LevelLadder("lethal_frenzy", whirlLetPotionRungs, 1));
 
         // Only one discipline per race is registered here: Nullblade for Human, Phantom for Elf
         // and Venomweaver for Demon.
-        ClassSkills.RegisterThird(Race.Human, Discipline.Nullblade, nullboldSkills.ToArray());
+        ClassSkills.RegisterThird(Race.Human, Discipline.Nullblade, nullbladeSkills.ToArray());
         ClassSkills.RegisterThird(Race.Elf, Discipline.Phantom, phantomSkills.ToArray());
         ClassSkills.RegisterThird(Race.Demon, Discipline.Venomweaver, venomweaverSkills.ToArray());
     }
 
     /// <summary>
-    /// The archer lists follow the rogue pattern: cmn is copied three times, and each copy takes a
-    /// race-specific focus skill, trap and magic arrow.
+    /// The archer lists follow the rogue pattern: archerShared is copied three times, and each copy
+    /// takes a race-specific focus skill, trap and magic arrow.
     /// </summary>
     private static void RegisterArcher3rd()
     {
         var combatRungs = new[] { 40, 43, 46, 49, 52, 55, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
         var bhfLast = new[] { 58, 66, 74 };
 
-        var cmn = new System.Collections.Generic.List<ClassSkill>();
-        cmn.AddRange(ayx("archer_twin_arrows", combatRungs, 1));
-        cmn.AddRange(ayx("explosive_arrow", combatRungs, 1));
-        cmn.AddRange(ayx("bow_blessing", bhfLast, 1));
-        cmn.AddRange(ayx("bow_spirit", bhfLast, 1));
+        var archerShared = new System.Collections.Generic.List<ClassSkill>();
+        archerShared.AddRange(LevelLadder("archer_twin_arrows", combatRungs, 1));
+        archerShared.AddRange(LevelLadder("explosive_arrow", combatRungs, 1));
+        archerShared.AddRange(LevelLadder("bow_blessing", bhfLast, 1));
+        archerShared.AddRange(LevelLadder("bow_spirit", bhfLast, 1));
         // bow_expertise carries an inline fourth value of 37000 rather than one read from
         // SkillCatalog.
-        cmn.Add(new("bow_expertise", 52, 2, 37000, null));
-        cmn.Add(new("bow_stance", 60, 1));
+        archerShared.Add(new("bow_expertise", 52, 2, 37000, null));
+        archerShared.Add(new("bow_stance", 60, 1));
         // This overpower row matches the rogue one, including the RogueSp[0] value and null.
-        cmn.Add(new("overpower", 40, 1, SkillCatalog.RogueSp[0], null));
+        archerShared.Add(new("overpower", 40, 1, SkillCatalog.RogueSp[0], null));
 
-        var sniperSkills = new System.Collections.Generic.List<ClassSkill>(cmn);
-        sniperSkills.AddRange(ayx("bow_focus", bhfLast, 1));
-        sniperSkills.AddRange(ayx("poison_trap", combatRungs, 1));
-        sniperSkills.AddRange(ayx("archer_human_magic_arrow", combatRungs, 1));
+        var sniperSkills = new System.Collections.Generic.List<ClassSkill>(archerShared);
+        sniperSkills.AddRange(LevelLadder("bow_focus", bhfLast, 1));
+        sniperSkills.AddRange(LevelLadder("poison_trap", combatRungs, 1));
+        sniperSkills.AddRange(LevelLadder("archer_human_magic_arrow", combatRungs, 1));
 
-        var ranSkills = new System.Collections.Generic.List<ClassSkill>(cmn);
-        ranSkills.AddRange(ayx("archer_bow_swiftness", bhfLast, 1));
-        ranSkills.AddRange(ayx("binding_trap", combatRungs, 1));
-        ranSkills.AddRange(ayx("archer_elf_magic_arrow", combatRungs, 1));
+        var trapperSkills = new System.Collections.Generic.List<ClassSkill>(archerShared);
+        trapperSkills.AddRange(LevelLadder("archer_bow_swiftness", bhfLast, 1));
+        trapperSkills.AddRange(LevelLadder("binding_trap", combatRungs, 1));
+        trapperSkills.AddRange(LevelLadder("archer_elf_magic_arrow", combatRungs, 1));
 
-        var hunterSkills = new System.Collections.Generic.List<ClassSkill>(cmn);
-        hunterSkills.AddRange(ayx("bow_ferocity", bhfLast, 1));
-        hunterSkills.AddRange(ayx("bleeding_trap", combatRungs, 1));
-        hunterSkills.AddRange(ayx("archer_demon_magic_arrow", combatRungs, 1));
+        var hunterSkills = new System.Collections.Generic.List<ClassSkill>(archerShared);
+        hunterSkills.AddRange(LevelLadder("bow_ferocity", bhfLast, 1));
+        hunterSkills.AddRange(LevelLadder("bleeding_trap", combatRungs, 1));
+        hunterSkills.AddRange(LevelLadder("archer_demon_magic_arrow", combatRungs, 1));
 
         // Each archer list is registered for exactly one race and discipline pair.
         ClassSkills.RegisterThird(Race.Human, Discipline.Sharpshooter, sniperSkills.ToArray());
-        ClassSkills.RegisterThird(Race.Elf, Discipline.Trapper, ranSkills.ToArray());
+        ClassSkills.RegisterThird(Race.Elf, Discipline.Trapper, trapperSkills.ToArray());
         ClassSkills.RegisterThird(Race.Demon, Discipline.Hunter, hunterSkills.ToArray());
     }
 
@@ -357,37 +352,35 @@ public static partial class ClassSkillTables
         _ => (0, 50_000_000),
     };
     /// <summary>
-    /// Builds rows the same way as axv: Item1 becomes the level and Item2 the rank.
+    /// Builds rows the same way as LevelRanks: Item1 becomes the level and Item2 the rank.
     /// </summary>
     internal static ClassSkill[] HealerTier(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
 
     /// <summary>
-    /// Builds rows the same way as axv, one row per tuple in order.
+    /// Builds rows the same way as LevelRanks, one row per tuple in order.
     /// </summary>
     internal static ClassSkill[] BufferTier(string skill, params (int, int)[] rows) => rows.Select(r => new ClassSkill(skill, r.Item1, r.Item2)).ToArray();
 
     /// <summary>
     /// A ladder over a level array: the level at index i gets rank startRank + i, so ({40, 49, 58}, 2)
-    /// gives ranks 2, 3 and 4. The dual, archer, buffer and magus lists call it by their own names.
+    /// gives ranks 2, 3 and 4. The buffer and magus lists call it by their own names.
     /// </summary>
-    internal static ClassSkill[] ayu(string skill, int[] levels, int startRank) =>
+    internal static ClassSkill[] LevelLadder(string skill, int[] levels, int startRank) =>
         levels.Select((lvl, i) => new ClassSkill(skill, lvl, startRank + i)).ToArray();
-    internal static ClassSkill[] ayw(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
-    internal static ClassSkill[] ayx(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
-    internal static ClassSkill[] LevelsOf(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
-    internal static ClassSkill[] SoeOf(string skill, int[] levels, int startRank) => ayu(skill, levels, startRank);
+    internal static ClassSkill[] LevelsOf(string skill, int[] levels, int startRank) => LevelLadder(skill, levels, startRank);
+    internal static ClassSkill[] SoeOf(string skill, int[] levels, int startRank) => LevelLadder(skill, levels, startRank);
 
     /// <summary>
     /// (level, rank) groups under the names the buffer, healer and magus lists use; each builds
-    /// its rows as ays does.
+    /// its rows as LevelRanks does.
     /// </summary>
-    internal static ClassSkill[] BuffGrp(string skill, (int, int)[] rows) => ays(skill, rows);
-    internal static ClassSkill[] MagusTier(string skill, (int, int)[] rows) => ays(skill, rows);
-    internal static ClassSkill[] ShipGrp(string skill, params (int Level, int Slot)[] rows) => ays(skill, rows);
+    internal static ClassSkill[] BuffGrp(string skill, (int, int)[] rows) => LevelRanks(skill, rows);
+    internal static ClassSkill[] MagusTier(string skill, (int, int)[] rows) => LevelRanks(skill, rows);
+    internal static ClassSkill[] ShipGrp(string skill, params (int Level, int Slot)[] rows) => LevelRanks(skill, rows);
 
     /// <summary>The Warchanter's spirit slot, one rank per (level, rank) pair.</summary>
-    internal static ClassSkill[] SpiritSlots((int, int)[] rows) => ays("spirit_slot", rows);
+    internal static ClassSkill[] SpiritSlots((int, int)[] rows) => LevelRanks("spirit_slot", rows);
 
     /// <summary>The Warchanter's fourth-class signature song, one rank per (level, rank) pair.</summary>
-    internal static ClassSkill[] SignatureTier((int, int)[] rows) => ays("harmony_signature", rows);
+    internal static ClassSkill[] SignatureTier((int, int)[] rows) => LevelRanks("harmony_signature", rows);
 }

@@ -346,13 +346,13 @@ public static partial class ClassSkillTables
         shared.AddRange(Ladder("grapple",           everyTwo,  1));
         shared.Add(new("tauting_wall", 80));
         shared.AddRange(Ladder("perfect_whisp",       new[] {80,82,84,86,88,90}, 1));
-        shared.AddRange(axv("whisp_mastery", (83, 2)));
+        shared.AddRange(LevelRanks("whisp_mastery", (83, 2)));
         shared.Add(new("undying_will", 83));
         // The two backlash sets use the same first numbers, 77, 80 and 83, but second numbers 1 to
         // 3 in backlashAll and 4 to 6 in backlashHalf; Human and Demon take the first set, Elf the
         // second.
-        var backlashAll = axv("backlash", (77,1), (80,2), (83,3)).ToArray();
-        var backlashHalf = axv("backlash", (77,4), (80,5), (83,6)).ToArray();
+        var backlashAll = LevelRanks("backlash", (77,1), (80,2), (83,3)).ToArray();
+        var backlashHalf = LevelRanks("backlash", (77,4), (80,5), (83,6)).ToArray();
         // Per-race take:
         // Human
         var human = new List<ClassSkill>(shared);
