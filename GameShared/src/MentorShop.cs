@@ -125,12 +125,12 @@ public static class MentorShop
     };
 
     /// <summary>T80's boxes: Bond certificates plus Graduation certificates.</summary>
-    static (int Armor, int Weapon) T80Armor => (600, 2);
+    static (int Bonds, int Graduations) T80Armor => (600, 2);
     /// <summary>
     /// At T80 the armor box costs 600 Bond plus 2 Graduation and the weapon box 400 Bond plus 1
-    /// Graduation; Rows reads the armor pair's second item as its Graduation count.
+    /// Graduation.
     /// </summary>
-    static (int Weapon, int Graduation) T80Weapon => (400, 1);
+    static (int Bonds, int Graduations) T80Weapon => (400, 1);
 
     /// <summary>The one-off price of a grant's Permanent copy, by equip slot.</summary>
     public static int PermanentPrice(ItemDef def) => def.Slot switch
@@ -162,8 +162,8 @@ public static class MentorShop
         {
             if (tier == 80)
             {
-                yield return (ArmorBoxId(tier), new ShopRow([.. Bond(T80Armor.Armor), .. Grad(T80Armor.Weapon)]));
-                yield return (WeaponBoxId(tier), new ShopRow([.. Bond(T80Weapon.Weapon), .. Grad(T80Weapon.Graduation)]));
+                yield return (ArmorBoxId(tier), new ShopRow([.. Bond(T80Armor.Bonds), .. Grad(T80Armor.Graduations)]));
+                yield return (WeaponBoxId(tier), new ShopRow([.. Bond(T80Weapon.Bonds), .. Grad(T80Weapon.Graduations)]));
             }
             else
             {

@@ -95,11 +95,9 @@ namespace Game.Shared
                 authored < 300 ||
                 archetype is not (Archetype.Ranger or Archetype.SpellBow)) return authored;
             // Tier 1 falls to the default arm, so level 15 gives 350, level 30 gives 600 and level
-            // 45 gives 900.
-            int cap = RangeTier(level) switch { 2 => 600, 3 => 900, _ => 350 };
-            // The band value replaces the authored range in both directions: a Ranger skill
-            // authored at 800 drops to 350 at level 10 and rises to 900 at level 41.
-            return cap;
+            // 45 gives 900. The band value replaces the authored range in both directions: a
+            // Ranger skill authored at 800 drops to 350 at level 10 and rises to 900 at level 41.
+            return RangeTier(level) switch { 2 => 600, 3 => 900, _ => 350 };
         }
 
         // Overload treating the character as level 1 at skill level 1, for callers without level context.
