@@ -329,8 +329,8 @@ namespace Game.Client
             if (d == null || d.Length != sites.Length) d = SiteDist = new float[sites.Length];
             for (int i = 0; i < sites.Length; i++)
             {
-                float on = sites[i].X - x, oy = sites[i].Y - y;
-                d[i] = Mathf.Sqrt(on * on + oy * oy);
+                float ox = sites[i].X - x, oy = sites[i].Y - y;
+                d[i] = Mathf.Sqrt(ox * ox + oy * oy);
                 if (d[i] < nearest) nearest = d[i];
             }
 
@@ -385,8 +385,8 @@ namespace Game.Client
             float nearest = float.MaxValue;
             for (int i = 0; i < sites.Length; i++)
             {
-                float on = sites[i].X - x, oy = sites[i].Y - y;
-                d[i] = Mathf.Sqrt(on * on + oy * oy);
+                float ox = sites[i].X - x, oy = sites[i].Y - y;
+                d[i] = Mathf.Sqrt(ox * ox + oy * oy);
                 if (d[i] < nearest) nearest = d[i];
             }
 

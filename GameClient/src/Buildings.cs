@@ -230,8 +230,8 @@ namespace Game.Client
             // leaves nothing, and the lot is skipped.
             float span = (alongX ? lot.H : lot.W) - Inset * 2f;
             float across = (alongX ? lot.W : lot.H) - Inset * 2f;
-            span *= 0.01f;
-            across *= 0.01f;
+            span *= WorldMapper.Scale;
+            across *= WorldMapper.Scale;
             if (span <= 0 || across <= 0) return null;
 
             // The building is fitted into its own footprint and stretched toward
@@ -490,7 +490,7 @@ namespace Game.Client
         /// each one its own object. Way along is actually lost with them:
         /// most of the road is the wood between towns.
         /// </summary>
-        private static float DrawRange => DayNight.WorldDrawDistance * .01f;
+        private static float DrawRange => DayNight.WorldDrawDistance * WorldMapper.Scale;
 
         /// <summary>
         /// Grouping by model means one load per prefab rather than one per placement; reading All

@@ -94,7 +94,7 @@ namespace Game.Client
         public void Show(Race race, BaseClass cls, Gender gender, int hair, int hairColor, int skin, System.Action<bool> shown = null)
         {
             // Each call takes a new number, and the callback compares it with the current one.
-            _request = ++_request;
+            ++_request;
             int request = _request;
             ModelLibrary.PlayerPrefab(race, cls, gender, prefab =>
             {

@@ -249,19 +249,18 @@ namespace Game.Client
             float set  = Set(0.5f),   dusk     = Set(0.75f);
 
             // Ten keys from 0 to 24 with identical first and last entries, so 23.9 and 0.1 blend
-            // toward the same night look. NightMax and NightDefault are reused here as plain
-            // intensity and shadow numbers, so changing those constants also changes these keys.
+            // toward the same night look.
             var keys = new[]
             {
                 //                       colour        intensity ambient         shadow
                 new Key(0.00f, MoonLight,   moon,  nightA,     0.35f),
                 new Key(Dawn,  MoonLight,   moon,  nightA,     0.35f),
-                new Key(rise,  TwilightLight, duskI, duskA,    NightDefault),
-                new Key(daybreak, WarmLight, NightMax, WarmAmbient, NightMax),
+                new Key(rise,  TwilightLight, duskI, duskA,    0.3f),
+                new Key(daybreak, WarmLight, 0.6f, WarmAmbient, 0.6f),
                 new Key(Morning, DayLight, 0.8f, DayAmbient, 0.7f),
                 new Key(Dusk,    DayLight, 0.8f, DayAmbient, 0.7f),
-                new Key(set,  DuskLight, NightMax, DuskAmbient, NightMax),
-                new Key(dusk, TwilightLight, duskI, duskA,   NightDefault),
+                new Key(set,  DuskLight, 0.6f, DuskAmbient, 0.6f),
+                new Key(dusk, TwilightLight, duskI, duskA,   0.3f),
                 new Key(Night,   MoonLight,   moon,  nightA,     0.35f),
                 new Key(24f,   MoonLight,   moon,  nightA,     0.35f),
             };
@@ -545,8 +544,8 @@ namespace Game.Client
             var focus = CameraRig.Focus;
             // hold and end are a hundredth of the fog start and end. At the default view of 10000
             // the fog starts at 8000 and ends at 10150, so hold is 80 and end is 101.5.
-            float hold = (ViewDistance - FogBeforeView) * 0.01f;
-            float end = FogEnd * 0.01f;
+            float hold = (ViewDistance - FogBeforeView) * WorldMapper.Scale;
+            float end = FogEnd * WorldMapper.Scale;
 
             // Past the fog end there is nothing of the world to draw, so the far plane
             // sits just beyond it.
@@ -631,13 +630,13 @@ namespace Game.Client
             // radius stays 101.5; with the camera 120 back, it grows to 123.
             radius = Mathf.Max(radius, new Vector2(back.x, back.z).magnitude + 3f);
             float height = Mathf.Max(2f, back.y + 2f);
-            // The base sits one unit below the focus. The y scale of (height + 1) / 0.5 lifts the
+            // The base sits one unit below the focus. The y scale of (height + 1) / WallOpaque lifts the
             // opaque band, which ends at WallOpaque of the mesh height, to height + 1 above the
             // base. That is two units above the camera whenever the camera is not below the focus.
             _wall.position = new Vector3(focus.Value.x, focus.Value.y - 1f, focus.Value.z);
 
             // The mesh is one unit tall; the scale stretches it to reach above the camera.
-            _wall.localScale = new Vector3(radius, (height + 1f) / 0.5f, radius);
+            _wall.localScale = new Vector3(radius, (height + 1f) / WallOpaque, radius);
         }
 
         private static Transform _wall;

@@ -190,9 +190,9 @@ namespace Game.Client
             ApplyFrameRate();
             // Turn and wheel speed are clamped to 0.25 to 3, the MouseScaleMin to MouseScaleMax
             // range.
-            TurnSpeed = Mathf.Clamp(PlayerPrefs.GetFloat(TurnPref, 1f), MouseScaleMin, 3f);
+            TurnSpeed = Mathf.Clamp(PlayerPrefs.GetFloat(TurnPref, 1f), MouseScaleMin, MouseScaleMax);
             InvertY = PlayerPrefs.GetInt(InvertPref, 0) == 1;
-            WheelSpeed = Mathf.Clamp(PlayerPrefs.GetFloat(WheelPref, 1f), MouseScaleMin, 3f);
+            WheelSpeed = Mathf.Clamp(PlayerPrefs.GetFloat(WheelPref, 1f), MouseScaleMin, MouseScaleMax);
         }
     }
 }

@@ -375,7 +375,7 @@ namespace Game.Client
             }
             _warp = warp;
             _hasWarp = true;
-            var to = groundPos + Vector3.up * 0.75f;
+            var to = groundPos + Vector3.up * HalfHeight;
 
             // Has the server followed the predicted heading? A confirmed prediction that the
             // stream then contradicts, or one too far from the server, ends.
@@ -400,8 +400,8 @@ namespace Game.Client
                     }
                 }
                 // Ends the prediction when a confirmed heading is contradicted, or when the server
-                // is more than 2.5 m (6.25 = 2.5²) from the prediction point.
-                if (hadWrongStable || (to - _predictPos).sqrMagnitude > 6.25f)
+                // is more than ReconcileSnapDistance (2.5 m) from the prediction point.
+                if (hadWrongStable || (to - _predictPos).sqrMagnitude > ReconcileSnapDistance * ReconcileSnapDistance)
                 {
                     EndPrediction();
                 }
@@ -488,7 +488,7 @@ namespace Game.Client
 
         public void PredictTo(Vector3 groundTarget, float speed)
         {
-            _predictTarget = groundTarget + Vector3.up * 0.75f;
+            _predictTarget = groundTarget + Vector3.up * HalfHeight;
             _predictSpeed = speed;
             // Starts from the drawn position, not the path, so a new prediction never jumps.
             _predictPos = transform.position;
@@ -536,7 +536,7 @@ namespace Game.Client
         /// </summary>
         private void SnapTo(Vector3 groundPos, double serverTime)
         {
-            var to = groundPos + Vector3.up * 0.75f;
+            var to = groundPos + Vector3.up * HalfHeight;
             _toPos = _predictPos = to;
             _hasFrom = true;
             _sCount = 0;
@@ -587,13 +587,13 @@ namespace Game.Client
             if (_arrived)
             {
                 // Stand on the target while the sampled path keeps closing in on it.
-                float phase = (_arrivedTarget - path).magnitude;
+                float remaining = (_arrivedTarget - path).magnitude;
                 // Holds only while the path is still more than 0.02 m away and not receding, for
                 // under 0.75 s, and while the server is not silent.
-                if (phase > ArrivalSettled && phase <= _arrivedDist + 0.001f
+                if (remaining > ArrivalSettled && remaining <= _arrivedDist + 0.001f
                     && Time.time - _arrivedSince < ArrivalHoldSeconds && !ServerSilent())
                 {
-                    _arrivedDist = phase;
+                    _arrivedDist = remaining;
                     _selfError = _arrivedTarget - path;
                     transform.position = _arrivedTarget;
                     return;
@@ -635,7 +635,7 @@ namespace Game.Client
             _hasLastDrawn = true;
             moved.y = 0f;
             float speed = moved.magnitude / dt;
-            float step_ = TurnSpeed * dt;
+            float step = TurnSpeed * dt;
             // Below 0.05 m/s the last facing is kept, so a nearly still body does not spin on
             // jitter.
             if (speed > FacingDeadZone)
@@ -644,7 +644,7 @@ namespace Game.Client
                 float target = Mathf.Atan2(moved.x, moved.z) * Mathf.Rad2Deg;
                 // The first heading is taken at once. After that, 720 × dt degrees per frame:
                 // 14.4° at dt 0.02.
-                _facing = _hasFacing ? Mathf.MoveTowardsAngle(_facing, target, step_) : target;
+                _facing = _hasFacing ? Mathf.MoveTowardsAngle(_facing, target, step) : target;
                 _hasFacing = true;
             }
             transform.rotation = Quaternion.Euler(0f, _facing, 0f);
@@ -659,15 +659,15 @@ namespace Game.Client
             {
                 float mul = 1f;
                 // Native stride speeds are scaled by the model's world height scale.
-                float inv = _model.lossyScale.y;
-                if (speed > FacingDeadZone && _runNative > 0.01f && _walkNative > 0.01f && inv > 0.0001f)
+                float heightScale = _model.lossyScale.y;
+                if (speed > FacingDeadZone && _runNative > 0.01f && _walkNative > 0.01f && heightScale > 0.0001f)
                 {
                     // Speed 1.05 gives t 0.5, so native is the midpoint of walk and run. mul is
                     // speed over native, clamped to 0.6–2. Below 0.7 m/s it stays 1.
                     float t = Mathf.InverseLerp(WalkThreshold, RunThreshold, speed);
-                    float native_ = Mathf.Lerp(_walkNative, _runNative, t) * inv;
+                    float native = Mathf.Lerp(_walkNative, _runNative, t) * heightScale;
                     if (speed >= WalkThreshold)
-                        mul = Mathf.Clamp(speed / native_, 0.6f, 2f);
+                        mul = Mathf.Clamp(speed / native, 0.6f, 2f);
                 }
                 _animator.SetFloat("MoveMul", mul);
             }

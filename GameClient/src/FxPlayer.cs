@@ -72,9 +72,9 @@ namespace Game.Client
         }
 
         /// <summary>
-        /// Indexed everywhere by MaxFlights, so its length and that constant must stay equal.
+        /// MaxFlights long; every loop over it runs to MaxFlights.
         /// </summary>
-        private readonly Flight[] _flights = new Flight[64];
+        private readonly Flight[] _flights = new Flight[MaxFlights];
 
         /// Height of a view's transform above its feet.
         private const float RootLift = 0.75f;

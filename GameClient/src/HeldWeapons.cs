@@ -129,14 +129,14 @@ namespace Game.Client
         {
             Transform bone = animator.GetBoneTransform(left ? HumanBodyBones.LeftHand : HumanBodyBones.RightHand);
             if (bone == null) return null;
-            string prog = left ? "grip_L" : "grip_R";
+            string gripName = left ? "grip_L" : "grip_R";
             // Reusing an existing grip node keeps repeated calls from stacking new nodes under the
             // hand.
-            Transform old = bone.Find(prog);
+            Transform old = bone.Find(gripName);
             if (old != null) return old;
 
             // 中指根骨优先，其次食指根骨，都没有就按名字找手骨下的子节点。
-            Transform part = animator.GetBoneTransform(left ? HumanBodyBones.LeftMiddleProximal : HumanBodyBones.RightMiddleProximal)
+            Transform finger = animator.GetBoneTransform(left ? HumanBodyBones.LeftMiddleProximal : HumanBodyBones.RightMiddleProximal)
                 ?? animator.GetBoneTransform(left ? HumanBodyBones.LeftIndexProximal : HumanBodyBones.RightIndexProximal)
                 ?? ChildNamed(bone, "middle") ?? ChildNamed(bone, "index");
             Transform thumbNode = animator.GetBoneTransform(left ? HumanBodyBones.LeftThumbProximal : HumanBodyBones.RightThumbProximal)
@@ -144,29 +144,29 @@ namespace Game.Client
 
             // With no finger bone, the direction runs from the parent bone to the hand, or along
             // the character's right if there is no parent.
-            Vector3 part1dist = part != null ? part.position - bone.position
+            Vector3 fingerDir = finger != null ? finger.position - bone.position
                 : bone.position - (bone.parent != null ? bone.parent.position : bone.position - animator.transform.right);
-            var f = part1dist.magnitude;
+            var f = fingerDir.magnitude;
             // For a zero-length direction it falls back to the character's right, mirrored for the
             // left hand, with a nominal length of 0.08.
-            if (f < 0.00001f) { part1dist = left ? -animator.transform.right : animator.transform.right; f = 0.08f; }
-            part1dist /= f;
-            Vector3 adb = thumbNode != null ? thumbNode.position - bone.position : animator.transform.forward;
+            if (f < 0.00001f) { fingerDir = left ? -animator.transform.right : animator.transform.right; f = 0.08f; }
+            fingerDir /= f;
+            Vector3 thumbDir = thumbNode != null ? thumbNode.position - bone.position : animator.transform.forward;
             // Removing the finger component leaves the thumb to set only the roll around the
             // fingers.
-            adb = Vector3.ProjectOnPlane(adb, part1dist);
-            if (adb.sqrMagnitude < 0.00000001f) adb = Vector3.ProjectOnPlane(animator.transform.forward, part1dist);
-            adb.Normalize();
-            Vector3 crs = Vector3.Cross(adb, part1dist);
+            thumbDir = Vector3.ProjectOnPlane(thumbDir, fingerDir);
+            if (thumbDir.sqrMagnitude < 0.00000001f) thumbDir = Vector3.ProjectOnPlane(animator.transform.forward, fingerDir);
+            thumbDir.Normalize();
+            Vector3 side = Vector3.Cross(thumbDir, fingerDir);
             // Flipped for the left hand so the sideways offset mirrors between hands.
-            if (left) crs = -crs;
-            Transform stronghold = new GameObject(prog).transform;
-            stronghold.SetParent(bone, false);
+            if (left) side = -side;
+            Transform grip = new GameObject(gripName).transform;
+            grip.SetParent(bone, false);
             // With a finger distance of 0.1, the grip sits 0.055 along the fingers and 0.025
             // opposite the cross direction.
-            stronghold.position = bone.position + part1dist * (f * 0.55f) - crs * (f * 0.25f);
-            stronghold.rotation = Quaternion.LookRotation(part1dist, adb);
-            return stronghold;
+            grip.position = bone.position + fingerDir * (f * 0.55f) - side * (f * 0.25f);
+            grip.rotation = Quaternion.LookRotation(fingerDir, thumbDir);
+            return grip;
         }
 
         static Transform ChildNamed(Transform hand, string part)

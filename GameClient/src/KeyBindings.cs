@@ -62,7 +62,7 @@ namespace Game.Client
         /// Only the first true flag counts, and it is passed as the second, third or fourth KeyBind
         /// constructor argument.
         /// </summary>
-        static KeyBind bar(bool shift, bool ctrl, bool web, int square = -1)
+        static KeyBind BarKey(bool shift, bool ctrl, bool web, int square = -1)
         {
             int n = square >= 0 ? square : 0;
             KeyCode key = n == 9 ? KeyCode.Alpha0 : (KeyCode)(KeyCode.Alpha1 + n);
@@ -85,7 +85,7 @@ namespace Game.Client
             string[] layer = { "Main bar", "Extra bar 1", "Extra bar 2" };
             for (int b = 0; b < 3; b++)
                 for (int n = 0; n < BarSlots; n++)
-                    Add(BarSlot(b, n), layer[b] + " — square " + (n + 1), layer[b], bar(b == 1, b == 2 && !web, b == 2 && web, n));
+                    Add(BarSlot(b, n), layer[b] + " — square " + (n + 1), layer[b], BarKey(b == 1, b == 2 && !web, b == 2 && web, n));
 
             Add(PageNext, "Next bar page",     "Skill bar", new KeyBind(KeyCode.PageDown));
             Add(PagePrev, "Previous bar page", "Skill bar", new KeyBind(KeyCode.PageUp));
@@ -192,10 +192,10 @@ namespace Game.Client
             var list = new List<KeyCode>();
             foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
             {
-                // Excludes the left and right mouse buttons and every code at or above 330. The
+                // Excludes the left and right mouse buttons and every joystick button (330 and up). The
                 // modifier keys below are also skipped, so a binding is never captured from a
                 // click or a bare modifier.
-                if (k == KeyCode.None || k == KeyCode.Mouse0 || k == KeyCode.Mouse1 || (int)k >= 330) continue;
+                if (k == KeyCode.None || k == KeyCode.Mouse0 || k == KeyCode.Mouse1 || k >= KeyCode.JoystickButton0) continue;
                 if (k == KeyCode.LeftShift || k == KeyCode.RightShift
                  || k == KeyCode.LeftControl || k == KeyCode.RightControl
                  || k == KeyCode.LeftAlt || k == KeyCode.RightAlt

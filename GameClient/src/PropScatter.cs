@@ -431,7 +431,7 @@ namespace Game.Client
                     {
                         shadowCastingMode = shadow,
                         receiveShadows = false,
-                        worldBounds = new Bounds(WorldMapper.ToUnity(near.x, near.y), Vector3.one * (range * 0.01f * 2f + 20f))
+                        worldBounds = new Bounds(WorldMapper.ToUnity(near.x, near.y), Vector3.one * (range * WorldMapper.Scale * 2f + 20f))
                     };
                     // Example: 2500 instances are drawn as 1023, 1023 and 454.
                     for (int done = 0; done < n; done += _batch.Length)
@@ -665,16 +665,16 @@ namespace Game.Client
             var combined = new CombineInstance[parts.Count];
             for (int i = 0; i < parts.Count; i++)
                 combined[i] = new CombineInstance { mesh = Coloured(parts[i].mesh, parts[i].c), transform = parts[i].m };
-            var m2 = new Mesh { name = "Placeholder " + kind };
+            var merged = new Mesh { name = "Placeholder " + kind };
             // Merging submeshes leaves one submesh, so the single placeholder material covers the
             // whole shape.
-            m2.CombineMeshes(combined, mergeSubMeshes: true, useMatrices: true);
+            merged.CombineMeshes(combined, mergeSubMeshes: true, useMatrices: true);
             // The coloured copies served only the merge.
             foreach (var part in combined) Destroy(part.mesh);
-            m2.RecalculateBounds();
+            merged.RecalculateBounds();
             // Placeholders are model 0 with an identity fit, so every kind's model count is 1
             // until prefabs load.
-            AddPart(kind, 0, m2, new[] { PlaceholderMaterial() }, Matrix4x4.identity);
+            AddPart(kind, 0, merged, new[] { PlaceholderMaterial() }, Matrix4x4.identity);
         }
 
         private static Matrix4x4 TRS(float x, float y, float z, float sx, float sy, float sz)

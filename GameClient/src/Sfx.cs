@@ -202,7 +202,7 @@ namespace Game.Client
             var skill = SkillCatalog.Get(e.SkillId);
             // An unknown skill id plays nothing.
             if (skill == null) return;
-            var def = SkillFxRules.Delivery(skill);
+            var delivery = SkillFxRules.Delivery(skill);
             // Heal, Mana and BuffApplied sound on the target at once; every other outcome is
             // sorted by delivery, bow first, then spell or projectile, then melee.
             switch (e.Outcome)
@@ -219,13 +219,13 @@ namespace Game.Client
                 default:
                     // Tested before the spell branch, so a spell that requires a bow or uses arrow
                     // delivery sounds like a bow shot.
-                    if (skill.RequiredWeapon == WeaponType.Bow || def == SkillFx.Arrow)
+                    if (skill.RequiredWeapon == WeaponType.Bow || delivery == SkillFx.Arrow)
                     {
                         if (attacker != null) At(e.AttackerId, "bow_shot");
                         Arrive(attacker, target, true, e.Outcome == CombatOutcome.Miss ? null : "arrow_hit", e);
                         return;
                     }
-                    if (skill.Category == SkillCategory.Spell || def == SkillFx.Projectile)
+                    if (skill.Category == SkillCategory.Spell || delivery == SkillFx.Projectile)
                     {
                         if (attacker != null) At(e.AttackerId, "spell_cast");
                         // A fizzle still travels and lands as spell_fail instead of spell_hit.
