@@ -25,13 +25,13 @@ public static partial class ClassSkillTables
             // Only the second element of the pair is used. The null-forgiving operator only
             // silences the compiler, so if that element is null for some race, reading Value
             // throws and no later race in FourthRaces gets a table.
-            var (_, shaman) = Disciplines.Of(r, Archetype.Rogue);
+            var (_, archer) = Disciplines.Of(r, Archetype.Rogue);
             // The array expression is inside the loop, so it is evaluated again for each race and
             // no two races share one array instance. Required levels run 40 to 58 in steps of
             // three, then 60 to 74 in steps of two; hp_regeneration and mp_regeneration appear
             // only at some of these levels, and rogue_bow_proficiency and rogue_swift_mastery only
             // once.
-            ClassSkills.RegisterThird(r, shaman!.Value, new[]
+            ClassSkills.RegisterThird(r, archer!.Value, new[]
             {
                 new ClassSkill("bow_mastery", 40, 6, 16400, null, null),
                 new ClassSkill("fighter_critical_dmg_mastery", 40, 11, 16400, null, null),

@@ -115,14 +115,14 @@ namespace Game.Shared
             ClassSkill[] Ladder(string skill, int[] bands, int startLevel) =>
                 bands.Select((lvl, i) => new ClassSkill(skill, lvl, startLevel + i)).ToArray();
 
-            var buffR = SkillCatalog.BufferFourthBands;
-            var buffE = SkillCatalog.BufferFourthEven;
+            var bufferBands = SkillCatalog.BufferFourthBands;
+            var bufferEven = SkillCatalog.BufferFourthEven;
 
             var spine = new List<ClassSkill>();
-            spine.AddRange(Ladder("harmony_of_restoration", buffE, 15));
-            spine.AddRange(Ladder("wc_soul_reinforcement", buffE, 2));
-            spine.AddRange(Ladder("wc_arcane_feral_protection", buffE, 2));
-            spine.AddRange(Ladder("shrouding_hymn", buffR, 2));
+            spine.AddRange(Ladder("harmony_of_restoration", bufferEven, 15));
+            spine.AddRange(Ladder("wc_soul_reinforcement", bufferEven, 2));
+            spine.AddRange(Ladder("wc_arcane_feral_protection", bufferEven, 2));
+            spine.AddRange(Ladder("shrouding_hymn", bufferBands, 2));
             spine.AddRange(BufferTier("npc_harmony_protection", new[] { (76, 6) }));
             spine.AddRange(BufferTier("npc_harmony_wizard", new[] { (77, 6), (78, 7), (79, 8) }));
             // The explicit levels 77–83 give ranks 1–7.
@@ -136,9 +136,9 @@ namespace Game.Shared
             var chanter = new List<ClassSkill>(spine);
             chanter.Add(new ClassSkill("buffer_shield_mastery", 76));
             chanter.AddRange(SignatureTier(new[] { (76, 15), (80, 20), (83, 23), (90, 24) }));
-            chanter.AddRange(Ladder("sound_smash", buffR, 14));
-            chanter.AddRange(Ladder("acoustic_bash", buffR, 14));
-            chanter.AddRange(Ladder("reinforcement", buffE, 14));
+            chanter.AddRange(Ladder("sound_smash", bufferBands, 14));
+            chanter.AddRange(Ladder("acoustic_bash", bufferBands, 14));
+            chanter.AddRange(Ladder("reinforcement", bufferEven, 14));
             // Four unlock levels yield ranks 4–7 (76→4, 80→5, 86→6, 90→7). The Elf and Demon
             // sharpening ladders below follow the same pattern.
             chanter.AddRange(Ladder("sharpening", new[] { 76, 80, 86, 90 }, 4));
@@ -147,15 +147,15 @@ namespace Game.Shared
             // Elf has no buffer_shield_mastery, and it has three race ladders where Human and
             // Demon have four.
             bladedancer.AddRange(SignatureTier(new[] { (76, 15), (80, 21), (83, 23) }));
-            bladedancer.AddRange(Ladder("magic_stab", buffR, 14));
-            bladedancer.AddRange(Ladder("reinforcement_elf", buffE, 14));
+            bladedancer.AddRange(Ladder("magic_stab", bufferBands, 14));
+            bladedancer.AddRange(Ladder("reinforcement_elf", bufferEven, 14));
             bladedancer.AddRange(Ladder("sharpening_elf", new[] { 76, 80, 86, 90 }, 4));
 
             var danceweaver = new List<ClassSkill>(spine);
             danceweaver.AddRange(SignatureTier(new[] { (76, 18), (80, 24), (82, 25), (84, 26) }));
-            danceweaver.AddRange(Ladder("sound_smash", buffR, 14));
-            danceweaver.AddRange(Ladder("acoustic_shock", buffR, 14));
-            danceweaver.AddRange(Ladder("reinforcement_demon", buffE, 14));
+            danceweaver.AddRange(Ladder("sound_smash", bufferBands, 14));
+            danceweaver.AddRange(Ladder("acoustic_shock", bufferBands, 14));
+            danceweaver.AddRange(Ladder("reinforcement_demon", bufferEven, 14));
             danceweaver.AddRange(Ladder("sharpening_demon", new[] { 76, 80, 86, 90 }, 4));
 
             // The lists chanter, bladedancer and danceweaver go to Human, Elf and Demon

@@ -109,7 +109,6 @@ public static partial class ClassSkillTables
 
     private static void RegisterWarriorAndArcherKits()
     {
-        var specialRungs = new[] { 40, 48, 52, 56, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
         var combatShared = new System.Collections.Generic.List<ClassSkill>();
         if (combatShared.Count > 0)
             foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
@@ -126,10 +125,6 @@ public static partial class ClassSkillTables
         // waraoeRungs is one level array reused by many Warlord and Ravager skills, so every one
         // of those skills shares the same level steps.
         var waraoeRungs = SkillCatalog.Warrior3rdLevels;
-        var commSp      = SkillCatalog.Warrior3rdSp;
-        var bpRungs     = new[] { 43, 49, 55, 62, 66, 70, 74 };
-        var bpMana      = new[] { 28000, 50000, 80000, 170000, 280000, 390000, 880000 };
-        var bpCash      = new[] { 42000, 65000, 80000, 170000, 280000, 390000, 880000 };
 
         // warriorShared holds the rows that both warrior disciplines start from. It is copied
         // rather than shared, so the additions made for one discipline never show up in the other.
@@ -226,10 +221,10 @@ public static partial class ClassSkillTables
     private static void RegisterDual3rd()
     {
         // Skills on combatRungs get one row for each of the 15 levels from 40 to 74, while
-        // lastRungs and whirlLetPotionRungs give three rows each.
+        // lastRungs and lethalRungs give three rows each.
         var combatRungs = new[] { 40, 43, 46, 49, 52, 55, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
         var lastRungs = new[] { 52, 60, 74 };
-        var whirlLetPotionRungs = new[] { 40, 60, 70 };
+        var lethalRungs = new[] { 40, 60, 70 };
 
         var dsShared = new System.Collections.Generic.List<ClassSkill>();
         dsShared.Add(new ClassSkill("sprint", 46, 2));
@@ -245,19 +240,19 @@ public static partial class ClassSkillTables
         nullbladeSkills.AddRange(LevelLadder("killing_stab", combatRungs, 1));
         nullbladeSkills.AddRange(LevelLadder("heavy_stab", combatRungs, 1));
         nullbladeSkills.AddRange(LevelLadder("rouge_huamn_pahantom_jump", lastRungs, 1));
-        nullbladeSkills.AddRange(LevelLadder("lethal_focus", whirlLetPotionRungs, 1));
+        nullbladeSkills.AddRange(LevelLadder("lethal_focus", lethalRungs, 1));
 
         var phantomSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
         phantomSkills.AddRange(LevelLadder("killing_stab", combatRungs, 1));
         phantomSkills.AddRange(LevelLadder("swift_stab", combatRungs, 1));
         phantomSkills.AddRange(LevelLadder("rouge_elf_pahantom_jump", lastRungs, 1));
-        phantomSkills.AddRange(LevelLadder("lethal_precision", whirlLetPotionRungs, 1));
+        phantomSkills.AddRange(LevelLadder("lethal_precision", lethalRungs, 1));
 
         var venomweaverSkills = new System.Collections.Generic.List<ClassSkill>(dsShared);
         venomweaverSkills.AddRange(LevelLadder("venom_stab", combatRungs, 1));
         venomweaverSkills.AddRange(LevelLadder("venom_burst", combatRungs, 1));
         venomweaverSkills.AddRange(LevelLadder("rouge_demon_pahantom_jump", lastRungs, 1));
-        venomweaverSkills.AddRange(LevelLadder("lethal_frenzy", whirlLetPotionRungs, 1));
+        venomweaverSkills.AddRange(LevelLadder("lethal_frenzy", lethalRungs, 1));
 
         // Only one discipline per race is registered here: Nullblade for Human, Phantom for Elf
         // and Venomweaver for Demon.
@@ -273,13 +268,13 @@ public static partial class ClassSkillTables
     private static void RegisterArcher3rd()
     {
         var combatRungs = new[] { 40, 43, 46, 49, 52, 55, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
-        var bhfLast = new[] { 58, 66, 74 };
+        var bowRungs = new[] { 58, 66, 74 };
 
         var archerShared = new System.Collections.Generic.List<ClassSkill>();
         archerShared.AddRange(LevelLadder("archer_twin_arrows", combatRungs, 1));
         archerShared.AddRange(LevelLadder("explosive_arrow", combatRungs, 1));
-        archerShared.AddRange(LevelLadder("bow_blessing", bhfLast, 1));
-        archerShared.AddRange(LevelLadder("bow_spirit", bhfLast, 1));
+        archerShared.AddRange(LevelLadder("bow_blessing", bowRungs, 1));
+        archerShared.AddRange(LevelLadder("bow_spirit", bowRungs, 1));
         // bow_expertise carries an inline fourth value of 37000 rather than one read from
         // SkillCatalog.
         archerShared.Add(new("bow_expertise", 52, 2, 37000, null));
@@ -288,17 +283,17 @@ public static partial class ClassSkillTables
         archerShared.Add(new("overpower", 40, 1, SkillCatalog.RogueSp[0], null));
 
         var sniperSkills = new System.Collections.Generic.List<ClassSkill>(archerShared);
-        sniperSkills.AddRange(LevelLadder("bow_focus", bhfLast, 1));
+        sniperSkills.AddRange(LevelLadder("bow_focus", bowRungs, 1));
         sniperSkills.AddRange(LevelLadder("poison_trap", combatRungs, 1));
         sniperSkills.AddRange(LevelLadder("archer_human_magic_arrow", combatRungs, 1));
 
         var trapperSkills = new System.Collections.Generic.List<ClassSkill>(archerShared);
-        trapperSkills.AddRange(LevelLadder("archer_bow_swiftness", bhfLast, 1));
+        trapperSkills.AddRange(LevelLadder("archer_bow_swiftness", bowRungs, 1));
         trapperSkills.AddRange(LevelLadder("binding_trap", combatRungs, 1));
         trapperSkills.AddRange(LevelLadder("archer_elf_magic_arrow", combatRungs, 1));
 
         var hunterSkills = new System.Collections.Generic.List<ClassSkill>(archerShared);
-        hunterSkills.AddRange(LevelLadder("bow_ferocity", bhfLast, 1));
+        hunterSkills.AddRange(LevelLadder("bow_ferocity", bowRungs, 1));
         hunterSkills.AddRange(LevelLadder("bleeding_trap", combatRungs, 1));
         hunterSkills.AddRange(LevelLadder("archer_demon_magic_arrow", combatRungs, 1));
 

@@ -293,20 +293,20 @@ public static partial class ClassSkillTables
     {
         // Ravager and Warlord get overpower at rank 3, level 76, on top of reuse_reset_momentum at
         // 76 and double_mastery at 81.
-        var dual = new Discipline[] { Discipline.Ravager, Discipline.Warlord };
+        var warriors = new Discipline[] { Discipline.Ravager, Discipline.Warlord };
         var tricksters = new Discipline[] { Discipline.Sharpshooter, Discipline.Trapper, Discipline.Hunter };
         // For these two disciplines lasting_enchantment at 76 is the only master line.
-        var lb = new Discipline[] { Discipline.Lightbringer, Discipline.Warchanter };
+        var supports = new Discipline[] { Discipline.Lightbringer, Discipline.Warchanter };
 
         foreach (var r in new[] { Race.Human, Race.Elf, Race.Demon })
         {
-            foreach (var d in dual)
+            foreach (var d in warriors)
                 ClassSkills.RegisterFourth(r, d, new ClassSkill("overpower", 76, 3), new ClassSkill("reuse_reset_momentum", 76), new ClassSkill("double_mastery", 81));
-            foreach (var d in lb)
+            foreach (var d in supports)
                 ClassSkills.RegisterFourth(r, d, new ClassSkill("lasting_enchantment", 76));
             // Magus
             ClassSkills.RegisterFourth(r, Discipline.Magus, new ClassSkill("reuse_reset_momentum", 76), new ClassSkill("lasting_enchantment", 76));
-            // These three disciplines get the same pair of masteries as the dual ones, but without
+            // These three disciplines get the same pair of masteries as the warrior ones, but without
             // overpower.
             foreach (var d in tricksters)
                 ClassSkills.RegisterFourth(r, d, new ClassSkill("reuse_reset_momentum", 76), new ClassSkill("double_mastery", 81));

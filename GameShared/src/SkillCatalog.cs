@@ -44,7 +44,6 @@ public static class SkillCatalog
     // Third-class level lists; the fourth-class ladders continue from the rank each one ends on.
     public static readonly int[] TankShieldShockLevels = { 40, 43, 46, 49, 52, 55, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
     public static readonly int[] Warrior3rdLevels = { 40, 43, 46, 49, 52, 55, 58, 60, 62, 64, 66, 68, 70, 72, 74 };
-    public static readonly int[] Warrior3rdSp = { 35000, 42000, 50000, 65000, 80000, 120000, 170000, 220000, 280000, 330000, 390000, 500000, 640000, 760000, 880000 };
     public static readonly int[] WaraoeSupportLevels = { 46, 58, 70 };
     public static readonly int[] WarriorFocusLevels = { 40, 52, 64 };
     public static readonly int[] FocusedBlastLevels = { 40, 46, 52, 58, 62, 66, 70, 74 };
