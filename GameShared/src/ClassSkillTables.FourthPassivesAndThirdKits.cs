@@ -346,17 +346,17 @@ public static partial class ClassSkillTables
   // Unlike the Bulwark helper, rungs always start at 1, so the eight levels become rungs 1 to 8.
   static IEnumerable<ClassSkill> Ladder(string id, int[] levels) => levels.Select((lvl, i) => new ClassSkill(id, lvl, i + 1));
   // Eight levels, from 40 to 74, for each race's first whisp skill.
-  var whispEvery3 = new[] { 40, 46, 52, 58, 62, 66, 70, 74 };
+  var firstWhispLevels = new[] { 40, 46, 52, 58, 62, 66, 70, 74 };
   // Eight levels, from 43 to 74, for each race's second whisp skill. Both arrays end at 74, so
   // each race has two whisp rung 8 entries at that level.
-  var whispEvery5 = new[] { 43, 49, 55, 60, 64, 68, 72, 74 };
+  var secondWhispLevels = new[] { 43, 49, 55, 60, 64, 68, 72, 74 };
   // Human pairs taunting with binding; the two ladders are concatenated into one array for a
   // single call.
-  ClassSkills.RegisterThird(Race.Human, Discipline.Bulwark, Ladder("taunting_whisp", whispEvery3).Concat(Ladder("binding_whisp", whispEvery5)).ToArray());
+  ClassSkills.RegisterThird(Race.Human, Discipline.Bulwark, Ladder("taunting_whisp", firstWhispLevels).Concat(Ladder("binding_whisp", secondWhispLevels)).ToArray());
   // Elf pairs charming with healing.
-  ClassSkills.RegisterThird(Race.Elf, Discipline.Bulwark, Ladder("charming_whisp", whispEvery3).Concat(Ladder("healing_whisp", whispEvery5)).ToArray());
+  ClassSkills.RegisterThird(Race.Elf, Discipline.Bulwark, Ladder("charming_whisp", firstWhispLevels).Concat(Ladder("healing_whisp", secondWhispLevels)).ToArray());
   // Demon pairs armor breaking with weapon breaking.
-  ClassSkills.RegisterThird(Race.Demon, Discipline.Bulwark, Ladder("armor_breaking_whisp", whispEvery3).Concat(Ladder("weapon_breaking_whisp", whispEvery5)).ToArray());
+  ClassSkills.RegisterThird(Race.Demon, Discipline.Bulwark, Ladder("armor_breaking_whisp", firstWhispLevels).Concat(Ladder("weapon_breaking_whisp", secondWhispLevels)).ToArray());
   // Whisp mastery at Lv.60, granted to all three races.
   foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
    ClassSkills.RegisterThird(race, Discipline.Bulwark, new ClassSkill("whisp_mastery", 60, 1));

@@ -173,12 +173,12 @@ namespace Game.Shared
 
             foreach (var race in new[] { Race.Human, Race.Elf, Race.Demon })
             {
-                foreach (var (field, sp) in new[] { (Discipline.Ravager, ravagerSp), (Discipline.Warlord, warlordSp) })
+                foreach (var (discipline, sp) in new[] { (Discipline.Ravager, ravagerSp), (Discipline.Warlord, warlordSp) })
                 {
                     // Warrior ranks start at 4. Index 0 gives level 43, rank 4, at 35000 SP for
                     // Ravager or 42000 for Warlord, and index 6 gives level 74, rank 10, at 880000
                     // SP.
-                    ClassSkills.RegisterThird(race, field, warrior.Select((lvl, i) =>
+                    ClassSkills.RegisterThird(race, discipline, warrior.Select((lvl, i) =>
                         new ClassSkill("hp_boost", lvl, i + 4, sp[i])).ToArray());
                 }
 
