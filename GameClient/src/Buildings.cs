@@ -476,7 +476,7 @@ namespace Game.Client
             uint h = (uint) (x * 73856093 ^ y * 19349663 ^ salt * 83492791);
             h = (h ^ (h >> 15)) * 0x85EBCA77u;
             h = (h ^ (h >> 13)) * 0xC2B2AE3Du;
-            h = (uint) (h ^ (h >> 16));
+            h = h ^ (h >> 16);
 
             // The 24 kept bits fit a float's mantissa exactly, so results run from 0 up to just
             // below 1 and never round up to 1.
